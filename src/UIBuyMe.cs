@@ -230,7 +230,7 @@ namespace UILibrary
                 FadeTimer = 1.0f;
                 FadingOut = true;
 
-                UISystem.SoundSystem.PlaySound(UISounds.Leave);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
             }
 
             if (UISystem.InputSystem.APressed(Controller))
@@ -238,7 +238,7 @@ namespace UILibrary
                 FadeTimer = 1.0f;
                 FadingOut = true;
 
-                UISystem.SoundSystem.PlaySound(UISounds.Leave);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 BuySelected = true;
             }
 

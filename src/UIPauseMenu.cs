@@ -232,12 +232,12 @@ namespace UILibrary
                 if (SelectedButton < 3)
                 {
                     SelectedButton += 3;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton -= 3;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
             if (UISystem.InputSystem.DPadLeftPressed(Controller) == true)
@@ -245,12 +245,12 @@ namespace UILibrary
                 if (SelectedButton > 2)
                 {
                     SelectedButton -= 3;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton += 3;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
             if (UISystem.InputSystem.DPadDownPressed(Controller) == true)
@@ -260,12 +260,12 @@ namespace UILibrary
                 if (SelectedButton < MAX_BUTTONS - 1)
                 {
                     SelectedButton++;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton = 0;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
             if (UISystem.InputSystem.DPadUpPressed(Controller) == true)
@@ -273,12 +273,12 @@ namespace UILibrary
                 if (SelectedButton > 0)
                 {
                     SelectedButton--;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton = MAX_BUTTONS - 1;
-                    UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
 
@@ -301,13 +301,13 @@ namespace UILibrary
                     if (SelectedButton < 3)
                     {
                         SelectedButton += 3;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         SelectedButton -= 3;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                 }
@@ -316,13 +316,13 @@ namespace UILibrary
                     if (SelectedButton > 2)
                     {
                         SelectedButton -= 3;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         SelectedButton += 3;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                 }
@@ -333,13 +333,13 @@ namespace UILibrary
                     if (SelectedButton < MAX_BUTTONS - 1)
                     {
                         SelectedButton++;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         SelectedButton = 0;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                 }
@@ -348,13 +348,13 @@ namespace UILibrary
                     if (SelectedButton > 0)
                     {
                         SelectedButton--;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         SelectedButton = MAX_BUTTONS - 1;
-                        UISystem.SoundSystem.PlaySound(SoundEffects.MouseOver);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                 }
@@ -374,7 +374,7 @@ namespace UILibrary
             //Check for B or Back
             if (UISystem.InputSystem.BackPressed(Controller) == true || UISystem.InputSystem.BPressed(Controller) == true)
             {
-                UISystem.SoundSystem.PlaySound(SoundEffects.MouseClick);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 // Restarts the fade from full opacity so the menu closes with a complete fade-out.
                 FadeTimer = 1.0f;
                 FadingOut = true;
@@ -384,7 +384,7 @@ namespace UILibrary
             //Check for A or Start
             if (UISystem.InputSystem.StartPressed(Controller) == true || UISystem.InputSystem.APressed(Controller) == true)
             {
-                UISystem.SoundSystem.PlaySound(SoundEffects.MouseClick);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
 
                 //Check for options screen
                 if (SelectedButton == (int)Options.Options)

@@ -268,7 +268,7 @@ namespace UILibrary
                 UISystem.InputSystem.StartPressed(Controller) ||
                 UISystem.InputSystem.BackPressed(Controller))
             {
-                UISystem.SoundSystem.PlaySound(UISounds.Leave);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 FadingOut = true;
             }
 
@@ -277,7 +277,7 @@ namespace UILibrary
             if (UISystem.InputSystem.APressed(Controller))
             {
                 DisplayPageWithPlayer();
-                UISystem.SoundSystem.PlaySound(UISounds.Leave);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
             }
 
             SelectionTimer--;
@@ -292,7 +292,7 @@ namespace UILibrary
                     if (CurrentPage < TotalPages)
                     {
                         CurrentPage += 1;
-                        UISystem.SoundSystem.PlaySound(UISounds.Accept);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         SelectionTimer = 15;
 
                         DisplayCurrentPage();
@@ -303,7 +303,7 @@ namespace UILibrary
                     if (CurrentPage > 1)
                     {
                         CurrentPage -= 1;
-                        UISystem.SoundSystem.PlaySound(UISounds.Accept);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         SelectionTimer = 15;
 
                         DisplayCurrentPage();
@@ -315,7 +315,7 @@ namespace UILibrary
                     if (CurrentPage > 1)
                     {
                         CurrentPage -= 1;
-                        UISystem.SoundSystem.PlaySound(UISounds.Accept);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         SelectionTimer = 15;
 
                         DisplayCurrentPage();
@@ -326,7 +326,7 @@ namespace UILibrary
                     if (CurrentPage < TotalPages)
                     {
                         CurrentPage += 1;
-                        UISystem.SoundSystem.PlaySound(UISounds.Accept);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         SelectionTimer = 15;
 
                         DisplayCurrentPage();

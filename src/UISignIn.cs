@@ -12,6 +12,15 @@ namespace UILibrary
     public class UISignIn : UIWindow
     {
         /// <summary>
+        /// The Data1 sent with SignInFinished.
+        /// </summary>
+        public enum UISignInResults
+        {
+            NotSignedIn = 0,
+            OKSelected = 1
+        }
+
+        /// <summary>
         /// Always the first controller until the constructor sets it; Gamer.SignedInGamers is read
         /// with this index once the sign-in screen has been shown.
         /// </summary>

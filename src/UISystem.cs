@@ -12,6 +12,15 @@ namespace UILibrary
 {
     public class UISystem
     {
+        // the rate windows fade at: a full fade takes 1 / FADE_SPEED seconds
+        internal const float FADE_SPEED = 4.0f;
+        // how far a stick must be pushed before a menu moves
+        internal const float ANALOG_DEADZONE = 0.1f;
+        // the seconds between menu moves while a stick is held
+        internal const float ANALOG_FREQUENCY = 0.25f;
+        // the size of one cell of a background grid texture, which is 4 cells wide
+        internal const int GRID_SIZE = 16;
+
         // array of in game player information
         internal static PlayerInGameInfo[] PlayersInGameInfo = new PlayerInGameInfo[16];
         internal static String ErrorMessage = "";

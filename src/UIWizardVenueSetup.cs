@@ -308,7 +308,7 @@ namespace UILibrary
                     case 2: SelectedMapNumber = 0; break;
                     case 3: SelectedMapNumber = 1; break;
                 }
-                UISystem.SoundSystem.PlaySound(UISoundEffects.Select);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = 0.25f;
                 UpdateLocation();
             }
@@ -321,7 +321,7 @@ namespace UILibrary
                     case 2: SelectedMapNumber = 0; break;
                     case 3: SelectedMapNumber = 1; break;
                 }
-                UISystem.SoundSystem.PlaySound(UISoundEffects.Select);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = 0.25f;
                 UpdateLocation();
             }
@@ -336,7 +336,7 @@ namespace UILibrary
                     case 2: SelectedMapNumber = 3; break;
                     case 3: SelectedMapNumber = 0; break;
                 }
-                UISystem.SoundSystem.PlaySound(UISoundEffects.Select);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = 0.25f;
                 UpdateLocation();
             }
@@ -349,7 +349,7 @@ namespace UILibrary
                     case 2: SelectedMapNumber = 1; break;
                     case 3: SelectedMapNumber = 2; break;
                 }
-                UISystem.SoundSystem.PlaySound(UISoundEffects.Select);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = 0.25f;
                 UpdateLocation();
             }
@@ -393,7 +393,7 @@ namespace UILibrary
                 // Back does nothing at the end of a race, matching the hidden Back button.
                 if (SetupMode != VenueSetupMode.RaceEnd)
                 {
-                    UISystem.SoundSystem.PlaySound(UISoundEffects.Back);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                     FadeTimer = 1.0f;
                     FadingOut = true;
                     ExitMessage = UIMessages.WizardVenueSelectionFinished;
@@ -409,7 +409,7 @@ namespace UILibrary
                 {
                     if (SelectedMapNumber == 0 || SelectedMapNumber == 3)
                     {
-                        UISystem.SoundSystem.PlaySound(UISoundEffects.Error);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.BadBeeps);
                         UIMessageBox Box = new UIMessageBox("Trial Mode", "You must select a map that is unlocked.", "Unlock", "Cancel", UnlockMessageBoxHandler);
                         UISystem.Windows.Insert(0, Box);
                         return true;
@@ -437,7 +437,7 @@ namespace UILibrary
                 // on Options_GameType matching the slot order.
                 UISystem.LocationType = (Options_GameType)SelectedMapNumber;
 
-                UISystem.SoundSystem.PlaySound(UISoundEffects.Ok);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 // At the end of a race there is no fade-out or wizard step. Content is released
                 // right away, but the window stays in the list.
                 if (SetupMode == VenueSetupMode.RaceEnd)
