@@ -202,10 +202,12 @@ namespace UILibrary
                     if (UISystem.CurrentPlayerData.SaveCancelled == false)
                     {
                         UIGetStorageDevice GetDevice = new UIGetStorageDevice(OptionsStorageDeviceHandler, UISystem.ActiveController);
+                        UISystem.Windows.Insert(0, GetDevice);
+                        return;
                     }
                 }
-                // The options window opens after a successful sign-in whether or not a device
-                // picker was created.
+                // With no device picker shown the options window opens at once; a shown picker
+                // opens it once a device is chosen.
                 UIOptionsWindow Options = new UIOptionsWindow(Callback, UISystem.ActiveController);
                 UISystem.Windows.Insert(0, Options);
             }
@@ -219,7 +221,8 @@ namespace UILibrary
                 {
                     if (UISystem.CurrentPlayerData.SaveCancelled == false)
                     {
-                        UIGetStorageDevice GetDevice = new UIGetStorageDevice(OptionsStorageDeviceHandler, UISystem.ActiveController);
+                        UIGetStorageDevice GetDevice = new UIGetStorageDevice(StartStorageDeviceHandler, UISystem.ActiveController);
+                        UISystem.Windows.Insert(0, GetDevice);
                     }
                 }
             }

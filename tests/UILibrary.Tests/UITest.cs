@@ -20,7 +20,7 @@ namespace UILibrary.Tests
     /// stand-in device and content, pad One connected, nobody signed in, trial mode on, storage in
     /// a new temporary folder, and the messages the game's handler receives.
     /// </summary>
-    public abstract class UITest
+    public abstract class UITest : IDisposable
     {
         protected const float FrameTime = 1.0f / 60.0f;
         protected readonly GraphicsDevice Device = new GraphicsDevice();
@@ -53,6 +53,11 @@ namespace UILibrary.Tests
             UIHud.SortablePlayerScores.Clear();
             UI = new UISystem(new ContentManager(new GameServiceContainer()), Device);
             Hold(PlayerIndex.One);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(StorageRoot, true);
         }
 
         protected void Handler(Guid WindowGUID, UIMessages Message, int Data1, int Data2)
@@ -95,6 +100,17 @@ namespace UILibrary.Tests
             Run(1);
         }
 
+        /// <summary>
+        /// Pad One's left stick is pushed for a frame and let go, then a second of frames runs.
+        /// </summary>
+        protected void Tilt(float X, float Y)
+        {
+            GamePad.SetState(PlayerIndex.One, new GamePadState(new Vector2(X, Y), Vector2.Zero, 0, 0));
+            Frame();
+            Hold(PlayerIndex.One);
+            Run(1);
+        }
+
         protected void Press(params Buttons[] Buttons)
         {
             foreach (Buttons Button in Buttons)
@@ -102,11 +118,14 @@ namespace UILibrary.Tests
         }
 
         /// <summary>
-        /// True when the last frame drew this text, or a sprite of this asset, visibly.
+        /// True when the last frame visibly drew a sprite of this asset, or this text in its
+        /// strings read one after another.
         /// </summary>
         protected bool Shows(string TextOrAsset)
         {
-            return Device.Drawn.Any(Item => Item.Color.A > 0 && (Item.Text == TextOrAsset || Item.Texture == TextOrAsset));
+            IEnumerable<DrawRecord> Visible = Device.Drawn.Where(Item => Item.Color.A > 0);
+            return Visible.Any(Item => Item.Texture == TextOrAsset) ||
+                string.Join(" ", Visible.Where(Item => Item.Text != null).Select(Item => Item.Text)).Contains(TextOrAsset);
         }
 
         protected static StorageDevice ChooseDevice()
@@ -120,9 +139,12 @@ namespace UILibrary.Tests
             return Gamer.SignedInGamers[PlayerIndex.One];
         }
 
-        protected string Saved(string Container, string File)
+        /// <summary>
+        /// The path of a file saved in any container, or null.
+        /// </summary>
+        protected string Saved(string File)
         {
-            return Path.Combine(StorageRoot, Container, File);
+            return Directory.GetFiles(StorageRoot, File, SearchOption.AllDirectories).FirstOrDefault();
         }
     }
 }
