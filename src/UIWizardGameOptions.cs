@@ -309,11 +309,11 @@ namespace UILibrary
 					UISystem.Windows.RemoveAt(0);
 					// notify the system that the menu has been closed
 					Callback(GUID, ExitMessage, 0, 0);
-					// Cancelling goes to wizard step 3. Finishing moves on to step 4 only in
-					// single player.
+					// Cancelling goes back to the venue step, 5 when hosting and 3 otherwise.
+					// Finishing moves on to step 4 only in single player.
 					if (Canceled == true)
 					{
-						UISystem.StepWizard(3);
+						UISystem.StepWizard(SetupMode == VenueSetupMode.HostPublicGame ? 5 : 3);
 					}
 					else
 					{

@@ -439,7 +439,7 @@ namespace UILibrary
 
                 UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 // At the end of a race there is no fade-out or wizard step. Content is released
-                // right away, but the window stays in the list.
+                // right away, and a picker that stands in the window list leaves it.
                 if (SetupMode == VenueSetupMode.RaceEnd)
                 {
                     try
@@ -449,6 +449,7 @@ namespace UILibrary
                     }  catch{}
                     Command = VenueSetupCommands.None;
                     UIScoreCard.ChangeOptions = null;
+                    UISystem.Windows.Remove(this);
                     UISystem.InputSystem.ResetControllers();
                     return true;
                 }
