@@ -1411,6 +1411,21 @@ namespace UILibrary
                 RankingData[0].Update(GamerTag, WarehouseLitScore);
                 RankingData[0].Sort();
             }
+            if (WarehouseDarkScore > 0.0f)
+            {
+                RankingData[1].Update(GamerTag, WarehouseDarkScore);
+                RankingData[1].Sort();
+            }
+            if (OutdoorDaytimeScore > 0.0f)
+            {
+                RankingData[2].Update(GamerTag, OutdoorDaytimeScore);
+                RankingData[2].Sort();
+            }
+            if (OutdoorNighttimeScore > 0.0f)
+            {
+                RankingData[3].Update(GamerTag, OutdoorNighttimeScore);
+                RankingData[3].Sort();
+            }
         }
 
         /// <summary>
@@ -1430,7 +1445,7 @@ namespace UILibrary
         /// <returns></returns>
         public float GetPlayersWarehouseDarkHighScore(string GamerTag)
         {
-            return RankingData[0].GetGamertagsScore(GamerTag);
+            return RankingData[1].GetGamertagsScore(GamerTag);
         }
 
         /// <summary>
@@ -1440,7 +1455,7 @@ namespace UILibrary
         /// <returns></returns>
         public float GetPlayersOutdoorDaytimeHighScore(string GamerTag)
         {
-            return RankingData[0].GetGamertagsScore(GamerTag);
+            return RankingData[2].GetGamertagsScore(GamerTag);
         }
 
         /// <summary>
@@ -1450,7 +1465,7 @@ namespace UILibrary
         /// <returns></returns>
         public float GetPlayersOutdoorNighttimeHighScore(string GamerTag)
         {
-            return RankingData[0].GetGamertagsScore(GamerTag);
+            return RankingData[3].GetGamertagsScore(GamerTag);
         }
 
         /// <summary>
@@ -1514,7 +1529,7 @@ namespace UILibrary
         {
             if ((Which >= 0) && (Which < 5))
             {
-                CurrentPlayerData.DataInts[Which]--;
+                CurrentPlayerData.DataInts[Which]++;
             }
         }
 
