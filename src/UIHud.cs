@@ -113,9 +113,9 @@ namespace UILibrary
 
             NumbersTime[10] = UISystem.Content.Load<Texture2D>(@"HUD\TimeNumbers\Colon");
 
-            // Ranks run from 1 to 15 here, so slots 0 and 16 to 19 stay null. Update indexes this
-            // array by the computed rank, which can reach 16 with 16 active players.
-            for (int i = 1; i < 16; i++)
+            // Ranks run from 1 to 16, one for each player slot, so slots 0 and 17 to 19 stay null.
+            // Update indexes this array by the computed rank.
+            for (int i = 1; i < 17; i++)
             {
                 NumbersRank[i] = UISystem.Content.Load<Texture2D>(@"HUD\RankNumbers\R" + i);
             }

@@ -116,6 +116,7 @@ namespace UILibrary
             Background.AddChild(AButton);
             Background.AddChild(BButton);
             Background.AddChild(XButton);
+            Background.AddChild(WaitingButton);
 
             NextRound = new UITextLabel();
             NextRound.SetUp(585, 526, "Next Game:", Fonts.Halloween22, Color.White);

@@ -53,8 +53,7 @@ namespace UILibrary
 
         /// <summary>
         /// SoundPath has no extension. For example "Audio\Game" loads Audio\Game.xgs, .xwb and
-        /// .xsb. Valid slot numbers run from 0 to MaxSounds - 1. This overload does not create the
-        /// 3D slot array.
+        /// .xsb. Valid slot numbers run from 0 to MaxSounds - 1. This overload creates no 3D slots.
         /// </summary>
         public void SetSoundSystemStartValues(int MaxSounds, string SoundPath)
         {
@@ -65,6 +64,7 @@ namespace UILibrary
             MaxCues = MaxSounds;
 
             Sounds = new SoundData[MaxSounds];
+            Sounds3D = new SoundData3D[0];
             listener.Up = Vector3.Up;
         }
         /// <summary>

@@ -28,9 +28,9 @@ namespace UILibrary
 
         public UIWindow()
         {
-            // new Guid() is the all-zero Guid, so every window built here shares the same GUID
-            // unless a subclass assigns one.
-            GUID = new Guid();
+            // Each window gets its own GUID, so the game can tell windows and their messages
+            // apart.
+            GUID = Guid.NewGuid();
         }
 
         /// <summary>
