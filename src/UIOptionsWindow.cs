@@ -603,6 +603,7 @@ namespace UILibrary
                 UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
 
                 // Get the fader working
+                FadeTimer = 1.0f;
                 FadingOut = true;
                 ExitMessage = UIMessages.OptionsScreenFinished;
                 

@@ -166,6 +166,7 @@ namespace UILibrary
         {
             if (Message == UIMessages.MB_OK)
             {
+                FadeTimer = 1.0f;
                 FadingOut = true;
             }
         }
