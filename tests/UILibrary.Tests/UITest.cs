@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -41,6 +43,8 @@ namespace UILibrary.Tests
             UISystem.RaceComplete = null;
             UISystem.TimedMessageBox = null;
             UISystem.Sky = null;
+            UISystem.AllowDraw = true;
+            UISystem.ShowTitleSafe = false;
             UISystem.GlobalSettingsDevice = null;
             UISystem.CurrentPlayerData = new PlayerData();
             UISystem.CurrentGlobalGameData = new GlobalGameData();
@@ -128,6 +132,11 @@ namespace UILibrary.Tests
                 string.Join(" ", Visible.Where(Item => Item.Text != null).Select(Item => Item.Text)).Contains(TextOrAsset);
         }
 
+        protected bool ShowsAt(string Asset, float X, float Y)
+        {
+            return Device.Drawn.Any(Item => Item.Color.A > 0 && Item.Texture == Asset && Item.Position.Equals(new Vector2(X, Y)));
+        }
+
         protected static StorageDevice ChooseDevice()
         {
             return Guide.EndShowStorageDeviceSelector(Guide.BeginShowStorageDeviceSelector(Result => { }, null));
@@ -142,6 +151,15 @@ namespace UILibrary.Tests
         /// <summary>
         /// The path of a file saved in any container, or null.
         /// </summary>
+        /// <summary>
+        /// The volume the sound system's engine holds for a category.
+        /// </summary>
+        protected static float CategoryVolume(string Category)
+        {
+            AudioEngine Engine = (AudioEngine)typeof(UISoundSystem).GetField("engine", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            return Engine.GetCategory(Category).Volume;
+        }
+
         protected string Saved(string File)
         {
             return Directory.GetFiles(StorageRoot, File, SearchOption.AllDirectories).FirstOrDefault();
