@@ -27,11 +27,6 @@ namespace Microsoft.Xna.Framework
         {
             get { return new Vector2(0, 0); }
         }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + "}";
-        }
     }
 
     public struct Vector3

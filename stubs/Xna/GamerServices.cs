@@ -14,8 +14,7 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPrivilegeSetting
     {
         Blocked,
-        Everyone,
-        FriendsOnly
+        Everyone
     }
 
     public class GamerPrivileges
@@ -27,7 +26,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class GamerProfile
     {
-        public Texture2D GamerPicture { get; internal set; }
+        public Texture2D GamerPicture { get; }
     }
 
     public abstract class Gamer
@@ -61,12 +60,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             if (SignedIn != null)
                 SignedIn(null, new SignedInEventArgs(gamer));
-        }
-
-        internal static void RaiseSignedOut(SignedInGamer gamer)
-        {
-            if (SignedOut != null)
-                SignedOut(null, new SignedOutEventArgs(gamer));
         }
     }
 

@@ -9,41 +9,28 @@ namespace Microsoft.Xna.Framework.Graphics
 {
     public enum SpriteBlendMode
     {
-        None,
-        AlphaBlend,
-        Additive
+        AlphaBlend
     }
 
     public enum SpriteSortMode
     {
         Deferred,
-        Immediate,
-        Texture,
-        BackToFront,
-        FrontToBack
+        Immediate
     }
 
     public enum SaveStateMode
     {
-        None,
         SaveState
     }
 
     public enum SpriteEffects
     {
-        None,
-        FlipHorizontally,
-        FlipVertically
+        None
     }
 
     public enum PrimitiveType
     {
-        PointList = 1,
-        LineList,
-        LineStrip,
-        TriangleList,
-        TriangleStrip,
-        TriangleFan
+        TriangleList
     }
 
     public struct Color

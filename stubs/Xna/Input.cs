@@ -42,7 +42,12 @@ namespace Microsoft.Xna.Framework.Input
 
         private ButtonState Get(Buttons button)
         {
-            return (Held & button) != 0 ? ButtonState.Pressed : ButtonState.Released;
+            return StateOf(Held, button);
+        }
+
+        internal static ButtonState StateOf(Buttons held, Buttons button)
+        {
+            return (held & button) != 0 ? ButtonState.Pressed : ButtonState.Released;
         }
 
         public ButtonState A { get { return Get(Buttons.A); } }
@@ -61,15 +66,10 @@ namespace Microsoft.Xna.Framework.Input
     {
         internal Buttons Held;
 
-        private ButtonState Get(Buttons button)
-        {
-            return (Held & button) != 0 ? ButtonState.Pressed : ButtonState.Released;
-        }
-
-        public ButtonState Up { get { return Get(Buttons.DPadUp); } }
-        public ButtonState Down { get { return Get(Buttons.DPadDown); } }
-        public ButtonState Left { get { return Get(Buttons.DPadLeft); } }
-        public ButtonState Right { get { return Get(Buttons.DPadRight); } }
+        public ButtonState Up { get { return GamePadButtons.StateOf(Held, Buttons.DPadUp); } }
+        public ButtonState Down { get { return GamePadButtons.StateOf(Held, Buttons.DPadDown); } }
+        public ButtonState Left { get { return GamePadButtons.StateOf(Held, Buttons.DPadLeft); } }
+        public ButtonState Right { get { return GamePadButtons.StateOf(Held, Buttons.DPadRight); } }
     }
 
     public struct GamePadTriggers
