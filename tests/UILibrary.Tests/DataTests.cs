@@ -62,8 +62,8 @@ namespace UILibrary.Tests
             UISystem.RankingData[1].Update("Ann", 5000);
             UISystem.RankingData[1].Save(1);
 
-            foreach (string File in new[] { "Global Data", "Player Data", "Rankings1" })
-                System.IO.File.WriteAllText(Saved(File), "<broken");
+            foreach (string Name in new[] { "Global Data", "Player Data", "Rankings1" })
+                File.WriteAllText(Saved(Name), "<broken");
             UI.SetGlobalSettingsDevice(Storage);
 
             Assert.True(UISystem.CurrentGlobalGameData.MusicOn);
