@@ -279,8 +279,8 @@ namespace Microsoft.Xna.Framework.Graphics
     /// </summary>
     public class Effect : GraphicsResource
     {
-        public readonly EffectParameterCollection Parameters = new EffectParameterCollection();
-        public readonly EffectTechniqueCollection Techniques = new EffectTechniqueCollection();
+        public readonly EffectCollection<EffectParameter> Parameters = new EffectCollection<EffectParameter>();
+        public readonly EffectCollection<EffectTechnique> Techniques = new EffectCollection<EffectTechnique>();
         public EffectTechnique CurrentTechnique;
 
         internal Effect()
@@ -296,16 +296,19 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class EffectParameterCollection
+    /// <summary>
+    /// An effect's parameters or techniques by name; a name not asked for before gets a new one.
+    /// </summary>
+    public class EffectCollection<T> where T : new()
     {
-        private Dictionary<string, EffectParameter> Items = new Dictionary<string, EffectParameter>();
+        private Dictionary<string, T> Items = new Dictionary<string, T>();
 
-        public EffectParameter this[string name]
+        public T this[string name]
         {
             get
             {
                 if (!Items.ContainsKey(name))
-                    Items[name] = new EffectParameter();
+                    Items[name] = new T();
                 return Items[name];
             }
         }
@@ -322,21 +325,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public float GetValueSingle() { return (float)Value; }
         public Matrix GetValueMatrix() { return (Matrix)Value; }
-    }
-
-    public class EffectTechniqueCollection
-    {
-        private Dictionary<string, EffectTechnique> Items = new Dictionary<string, EffectTechnique>();
-
-        public EffectTechnique this[string name]
-        {
-            get
-            {
-                if (!Items.ContainsKey(name))
-                    Items[name] = new EffectTechnique();
-                return Items[name];
-            }
-        }
     }
 
     public class EffectTechnique
