@@ -29,6 +29,7 @@ namespace Example
         static List<string> Received = new List<string>();
         static Queue<Tuple<UIMessages, int>> ToAnswer = new Queue<Tuple<UIMessages, int>>();
         static bool Running = true;
+        static bool Racing = false;
 
         static void Main(string[] args)
         {
@@ -46,6 +47,7 @@ namespace Example
                     break;
                 if (Command == "end")
                 {
+                    Racing = false;
                     UI.OpenRaceComplete(Handler, PlayerIndex.One, false, false);
                     RunFrames(null);
                 }
@@ -75,8 +77,8 @@ namespace Example
                 bool HasInputFocus = UI.Update(1.0f / 60.0f);
                 Device.Drawn.Clear();
                 UI.Draw(1.0f / 60.0f);
-                // Start let go while no UI window has input pauses the game.
-                if (Button == Buttons.Start && Frame == 1 && !HasInputFocus)
+                // Start let go while a race is played and no UI window has input pauses the game.
+                if (Button == Buttons.Start && Frame == 1 && Racing && !HasInputFocus)
                     UI.OpenPauseMenu(Handler, PlayerIndex.One);
                 while (ToAnswer.Count > 0)
                     Answer(ToAnswer.Dequeue());
@@ -119,6 +121,7 @@ namespace Example
                     StartPlay();
                     break;
                 case UIMessages.ExitToTitleRequested:
+                    Racing = false;
                     UI.CloseHUD();
                     UI.EndCloseRaceComplete();
                     UI.OpenTitleScreen(Handler);
@@ -132,6 +135,7 @@ namespace Example
         static void StartPlay()
         {
             SignedInGamer Gamer = Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[PlayerIndex.One];
+            Racing = true;
             UI.OpenHUD(Handler);
             UI.HUDAddPlayer(0, Gamer == null ? "Player" : Gamer.Gamertag, null, 0, true);
         }

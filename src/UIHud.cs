@@ -272,18 +272,22 @@ namespace UILibrary
             // each score against the previous one only adds a rank on a drop.
             SortablePlayerScores.Sort();
             RankToDisplay = 1;
-            // Players with equal scores share a rank. Inactive slots are skipped, but they still
-            // sit in the sorted list, so the comparison uses index i-1 regardless of whether that
-            // slot was counted. Counting stops at the first local player.
+            // Players with equal scores share a rank. Skipped slots still sit in the sorted list,
+            // so each score is compared with the last one counted. Counting stops at the first
+            // local player.
+            bool FirstPlayer = true;
+            int ExactLastScore = 0;
             for (int i = 0; i < 16; i++)
             {
                 if (SortablePlayerScores[i].IsPlaying)
                 {
                     if (!SortablePlayerScores[i].IsActive)
                         continue;
-                    if (i > 0)
-                        if (SortablePlayerScores[i].Score < SortablePlayerScores[i - 1].Score)
+                    if (!FirstPlayer)
+                        if (SortablePlayerScores[i].Score < ExactLastScore)
                             RankToDisplay++;
+                    FirstPlayer = false;
+                    ExactLastScore = SortablePlayerScores[i].Score;
                     if (SortablePlayerScores[i].IsLocalPlayer)
                         break;
                 }

@@ -143,9 +143,9 @@ namespace UILibrary
             else
                 Callback(GUID, UIMessages.OptionsScreenSwapRightYAxisOff, 0, 0);
 
-            // Sensitivity is sent as tenths, truncated, because the message only carries ints. For
-            // example 1.2 is sent as 12, but a float that lands just under 1.2 is sent as 11.
-            Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
+            // Sensitivity is sent as the nearest whole number of tenths, because the message only
+            // carries ints. For example 1.2 is sent as 12, as is a float that lands just under 1.2.
+            Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)System.Math.Round(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
             
                        
             Selection = Selections.Music;
@@ -400,7 +400,7 @@ namespace UILibrary
                         Sliders[0].SetAmount(UISystem.CurrentGlobalGameData.MusicVolume / 3.0f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (int)(UISystem.CurrentGlobalGameData.MusicVolume * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (int)System.Math.Round(UISystem.CurrentGlobalGameData.MusicVolume * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
 
                         // Update Sound Systems volume controls
@@ -428,7 +428,7 @@ namespace UILibrary
                         Sliders[1].SetAmount(UISystem.CurrentGlobalGameData.SoundEffectVolume / 3.0f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (int)(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (int)System.Math.Round(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
 
                         // Update Sound Systems volume controls
@@ -455,7 +455,7 @@ namespace UILibrary
                         Sliders[2].SetAmount(UISystem.CurrentPlayerData.Sensitivity - 0.5f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)System.Math.Round(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
                     }
                 }
@@ -477,7 +477,7 @@ namespace UILibrary
                         Sliders[3].SetAmount(UISystem.CurrentPlayerData.Brightness - 0.5f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenBrightnessChanged, (int)(UISystem.CurrentPlayerData.Brightness * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenBrightnessChanged, (int)System.Math.Round(UISystem.CurrentPlayerData.Brightness * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
                     }
                 }
@@ -508,7 +508,7 @@ namespace UILibrary
                             Sliders[0].SetAmount(UISystem.CurrentGlobalGameData.MusicVolume / 3.0f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (int)(UISystem.CurrentGlobalGameData.MusicVolume * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (int)System.Math.Round(UISystem.CurrentGlobalGameData.MusicVolume * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
 
                         // Update Sound Systems volume controls
@@ -537,7 +537,7 @@ namespace UILibrary
                         
                         
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (int)(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (int)System.Math.Round(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
 
                         // Update Sound Systems volume controls
@@ -564,7 +564,7 @@ namespace UILibrary
                         Sliders[2].SetAmount(UISystem.CurrentPlayerData.Sensitivity - 0.5f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenSensitivityChanged, (int)System.Math.Round(UISystem.CurrentPlayerData.Sensitivity * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
                     }
                 }
@@ -586,7 +586,7 @@ namespace UILibrary
                         Sliders[3].SetAmount(UISystem.CurrentPlayerData.Brightness - 0.5f);
 
                         // Let the screen know that the options changed
-                        Callback(GUID, UIMessages.OptionsScreenBrightnessChanged, (int)(UISystem.CurrentPlayerData.Brightness * 10.0f), 0);
+                        Callback(GUID, UIMessages.OptionsScreenBrightnessChanged, (int)System.Math.Round(UISystem.CurrentPlayerData.Brightness * 10.0f), 0);
                         Callback(GUID, UIMessages.PlayerSavedDataChanged, 0, 0);
                     }
                 }

@@ -156,15 +156,15 @@ namespace UILibrary
                     continue;
                 if (PlayersInGameInfoSorted[i].IsActive == false)
                     continue;
-                UISystem.RankingData[0].Update(PlayersInGameInfoSorted[i].Name, PlayersInGameInfoSorted[i].Score);
+                UISystem.RankingData[UISystem.MapNumber].Update(PlayersInGameInfoSorted[i].Name, PlayersInGameInfoSorted[i].Score);
             }
 
             // Resort and Save
             // This will also include updated scores
-            UISystem.RankingData[0].Sort();
-            // Ranking table 0 is updated and saved here, while UpdatePlayers below writes the
-            // table for UISystem.MapNumber.
-            UISystem.RankingData[0].Save(0);
+            UISystem.RankingData[UISystem.MapNumber].Sort();
+            // The current map's ranking table is updated and saved here, as UpdatePlayers below
+            // does.
+            UISystem.RankingData[UISystem.MapNumber].Save(UISystem.MapNumber);
 
             // Now update the Scorecards
             UpdatePlayers(true);

@@ -107,8 +107,8 @@ namespace UILibrary
             Background.SetWindowAlpha(0.0f);
             Title.SetWindowAlpha(0.0f);
             FadingIn = true;
-            // Pushes the saved audio settings to the game at startup; volumes go out as whole
-            // tenths, so 0.7 is sent as 7.
+            // Pushes the saved audio settings to the game at startup; volumes go out as the
+            // nearest whole tenths, so 0.7 is sent as 7.
             if (UISystem.CurrentGlobalGameData.MusicOn == true)
                 Callback(GUID, UIMessages.OptionsScreenMusicOn, 0, 0);
             else
@@ -117,8 +117,8 @@ namespace UILibrary
                 Callback(GUID, UIMessages.OptionsScreenSoundOn, 0, 0);
             else
                 Callback(GUID, UIMessages.OptionsScreenSoundOff, 0, 0);
-            Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (Int32)(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10), 0);
-            Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (Int32)(UISystem.CurrentGlobalGameData.MusicVolume * 10), 0);
+            Callback(GUID, UIMessages.OptionsScreenSoundVolumeChanged, (Int32)Math.Round(UISystem.CurrentGlobalGameData.SoundEffectVolume * 10), 0);
+            Callback(GUID, UIMessages.OptionsScreenMusicVolumeChanged, (Int32)Math.Round(UISystem.CurrentGlobalGameData.MusicVolume * 10), 0);
         }
 
         private void DoButtonScroll(Single TimePassed)

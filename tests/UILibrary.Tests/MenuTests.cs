@@ -26,11 +26,11 @@ namespace UILibrary.Tests
             Assert.Equal(new[] { UIMessages.OptionsScreenStarted, UIMessages.OptionsScreenVibrateOn, UIMessages.OptionsScreenSwapSticksOff, UIMessages.OptionsScreenSwapRightYAxisOn, UIMessages.OptionsScreenSensitivityChanged }, Messages);
             Messages.Clear();
             Data1.Clear();
-            Press(Buttons.X, Buttons.DPadRight, Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadRight, Buttons.B);
+            Press(Buttons.X, Buttons.DPadLeft, Buttons.DPadLeft, Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadRight, Buttons.B);
 
-            Assert.Equal(new[] { UIMessages.OptionsScreenMusicOff, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenMusicVolumeChanged, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenBrightnessChanged, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenFinished }, Messages);
-            Assert.Equal(11, Data1[2]);
-            Assert.Equal(11, Data1[4]);
+            Assert.Equal(new[] { UIMessages.OptionsScreenMusicOff, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenMusicVolumeChanged, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenMusicVolumeChanged, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenBrightnessChanged, UIMessages.PlayerSavedDataChanged, UIMessages.OptionsScreenFinished }, Messages);
+            // Two steps of 0.1 down from 1 leave 0.79999995, still eight tenths.
+            Assert.Equal(new[] { 9, 8, 11 }, new[] { Data1[2], Data1[4], Data1[6] });
             Assert.False(GlobalGameData.Load(UISystem.GlobalSettingsDevice).MusicOn);
             Assert.Equal(1.1f, PlayerData.Load(UI.GetPlayersDevice()).Brightness, 3);
             Assert.IsType<UIPauseMenu>(UISystem.Windows.Single());

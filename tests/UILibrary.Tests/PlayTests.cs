@@ -98,7 +98,7 @@ namespace UILibrary.Tests
         }
 
         [Fact]
-        public void TheHudShowsRankSixteenWithSixteenPlayers()
+        public void TheHudRanksTheLocalPlayerAmongThoseCountedUpToSixteen()
         {
             UI.OpenHUD(Handler);
             for (int i = 0; i < 16; i++)
@@ -112,6 +112,18 @@ namespace UILibrary.Tests
             UI.HUDSetPlayerScore(15, 200);
             Frame();
 
+            Assert.True(Shows(@"HUD\RankNumbers\R1"));
+
+            // Player 15's 200 stays in the sorted list once nobody plays in that slot.
+            UI.HUDRemoveAllPlayers();
+            UI.HUDAddPlayer(0, "Ann", null, 0, true);
+            UI.HUDAddPlayer(1, "Bob", null, 0, false);
+            UI.HUDSetPlayerScore(0, 50);
+            UI.HUDSetPlayerScore(1, 150);
+            Frame();
+            Assert.True(Shows(@"HUD\RankNumbers\R2"));
+            UI.HUDSetPlayerActive(1, false);
+            Frame();
             Assert.True(Shows(@"HUD\RankNumbers\R1"));
         }
 
@@ -135,6 +147,8 @@ namespace UILibrary.Tests
             Assert.True(Shows("Next Game: 5"));
             Assert.Equal(1, WorldStatsClass.Load(2).GetGamertagsRank("Bob"));
             Assert.Equal(2, WorldStatsClass.Load(2).GetGamertagsRank("Ann"));
+            Assert.Equal(-1, UI.GetPlayersWarehouseLitHighScore("Bob"));
+            Assert.Null(Saved("Rankings0*"));
 
             Press(Buttons.A);
             Assert.Equal(UIMessages.RaceCompletePlayAgain, Messages.Last());

@@ -149,9 +149,6 @@ namespace UILibrary.Tests
         }
 
         /// <summary>
-        /// The path of a file saved in any container, or null.
-        /// </summary>
-        /// <summary>
         /// The volume the sound system's engine holds for a category.
         /// </summary>
         protected static float CategoryVolume(string Category)
@@ -160,6 +157,9 @@ namespace UILibrary.Tests
             return Engine.GetCategory(Category).Volume;
         }
 
+        /// <summary>
+        /// The path of a file saved in any container, or null.
+        /// </summary>
         protected string Saved(string File)
         {
             return Directory.GetFiles(StorageRoot, File, SearchOption.AllDirectories).FirstOrDefault();
