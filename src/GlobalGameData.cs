@@ -48,14 +48,16 @@ namespace UILibrary
                     string path = Path.Combine(Container.Path, "Global Data");
 
                     // File.Create truncates any earlier file. If serialization throws partway, the
-                    // file can be left incomplete, and the empty catch below hides it.
-                    Stream s = File.Create(path);
+                    // file can be left incomplete; the stream is still closed and the catch below
+                    // leaves the error in UISystem.ErrorMessage.
+                    using Stream s = File.Create(path);
                     XmlSerializer Serializer = new XmlSerializer(typeof(GlobalGameData));
                     Serializer.Serialize(s, this);
                     s.Close();
                }
-               catch
+               catch (System.Exception Exc)
                {
+                    UISystem.ErrorMessage = "Exception in saving global data:" + Exc.ToString();
                }
                // The container is disposed even when the write failed, because the write's catch
                // swallows the error and lets the method reach here.
@@ -121,10 +123,10 @@ namespace UILibrary
 
             try
             {
-                StorageContainer Container = Storage.OpenContainer("Avatar Pumpkin Smash");
+                using StorageContainer Container = Storage.OpenContainer("Avatar Pumpkin Smash");
                 string path = Path.Combine(Container.Path, "Global Data");
 
-                Stream s = File.OpenRead(path);
+                using Stream s = File.OpenRead(path);
                 XmlSerializer Serializer = new XmlSerializer(typeof(GlobalGameData));
                 // XmlSerializer fills only the public fields. A field missing from an older file
                 // keeps its initializer value.

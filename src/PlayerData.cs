@@ -154,7 +154,7 @@ namespace UILibrary
 
                 // Save Settings
 
-                System.IO.Stream stream = System.IO.File.Create(path);
+                using System.IO.Stream stream = System.IO.File.Create(path);
 
                 // Create Serializer and save
 
@@ -248,14 +248,14 @@ namespace UILibrary
             {
                 // Open the storage container
 
-                StorageContainer container = Storage.OpenContainer("Avatar Pumpkin Smash");
+                using StorageContainer container = Storage.OpenContainer("Avatar Pumpkin Smash");
 
                 // Get the filename
 
                 string path = System.IO.Path.Combine(container.Path, "Player Data");
 
                 // Open the save file
-                System.IO.Stream stream = System.IO.File.OpenRead(path);
+                using System.IO.Stream stream = System.IO.File.OpenRead(path);
 
                 // Create serializer and load file
 

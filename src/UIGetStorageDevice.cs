@@ -99,12 +99,15 @@ namespace UILibrary
                     {
                         UIMessageBox MsgBox = new UIMessageBox(Controller, "Sign In Required", "You need to be signed into a Gamertag to save your data.", "Sign In", "Don't Save", SignInMessageBoxHandler);
                         UISystem.Windows.Insert(0, MsgBox);
+                        // The selector waits until the prompt has closed and this window runs again.
+                        return false;
                     }
                 }
                 catch
                 {
                     UIMessageBox MsgBox = new UIMessageBox(Controller, "Sign In Required", "You need to be signed into a Gamertag to save your data.", "Sign In", "Don't Save", SignInMessageBoxHandler);
                     UISystem.Windows.Insert(0, MsgBox);
+                    return false;
                 }
             }
 

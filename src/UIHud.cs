@@ -15,8 +15,8 @@ namespace UILibrary
     {
         /// <summary>
         /// Holds one entry per player slot, 16 in all, filled by the constructor and re-sorted
-        /// every Update to work out the local player's rank. Being static, every new HUD adds
-        /// another 16 entries, and only the first 16 are read.
+        /// every Update to work out the local player's rank. Being static, it is emptied by each
+        /// new HUD before its 16 entries are added.
         /// </summary>
         static internal List<SortablePlayerScore> SortablePlayerScores = new List<SortablePlayerScore>(16);
         static public bool ReverseSort = false;
@@ -84,6 +84,7 @@ namespace UILibrary
         
         public UIHud(UIMessageHandler Handler)
         {
+            SortablePlayerScores.Clear();
             for (int i = 0; i < 16; i++)
             {
                 SortablePlayerScores.Add(new SortablePlayerScore());

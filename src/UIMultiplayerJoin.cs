@@ -500,7 +500,7 @@ namespace UILibrary
             if (UISystem.InputSystem.YPressed(Controller))
             {
                 Command = MultiplayerCommands.TriggerSearchingBox;
-                return false;
+                return true;
             }
 
             // Did the sign-in status change?

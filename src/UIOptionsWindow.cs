@@ -709,6 +709,7 @@ namespace UILibrary
             Sliders[0].Update(TimePassed);
             Sliders[1].Update(TimePassed);
             Sliders[2].Update(TimePassed);
+            Sliders[3].Update(TimePassed);
 
             #endregion
 

@@ -320,12 +320,14 @@ namespace UILibrary
 
         public void SetDrawSize(int NewWidth, int NewHeight)
         {
-            // Draw resets DisplayWidth and DisplayHeight from the texture, so this size only lasts
-            // until the next draw. Its effect is through SizeBox.
+            // Draw resets DisplayWidth and DisplayHeight from the texture, so the new size reaches
+            // the drawn picture through the scales.
             DisplayHeight = NewHeight;
             DisplayWidth = NewWidth;
             SizeBox.X = DisplayWidth;
             SizeBox.Y = DisplayHeight;
+            ScaleX = (float)NewWidth / PictureBuffer.Width;
+            ScaleY = (float)NewHeight / PictureBuffer.Height;
         }
 
         internal override void Draw(SpriteBatch Batch)
@@ -407,8 +409,8 @@ namespace UILibrary
                         0.0f);
                 }
 
-                // Draw the caption if there is one.
-                if (Caption != null) Caption.Draw(Batch, ParentX + X, ParentY + Y);
+                // Draw the caption if there is one, moved with the centred picture.
+                if (Caption != null) Caption.Draw(Batch, (int)v.X, (int)v.Y - (CaptionType == CaptionTypes.Top ? (int)Caption.SizeBox.Y : 0));
             }
 
             base.Draw(Batch, ParentX, ParentY);
@@ -432,18 +434,19 @@ namespace UILibrary
 
         public override void FadeWindowAlpha(float Amount)
         {
-            // This lowers the picture's own alpha by Amount, while the caption and base window are
-            // set to Amount itself.
+            // This lowers the picture's own alpha by Amount, no lower than 0, and the caption and
+            // base window take the picture's new alpha.
             float A = (float)DrawColor.A / 255.0f;
             A -= Amount;
+            if (A < 0.0f) A = 0.0f;
             DrawColor.A = (byte)(255.0f * A);
 
             if (Caption != null)
             {
-                Caption.SetWindowAlpha(Amount);
+                Caption.SetWindowAlpha(A);
             }
 
-            base.SetWindowAlpha(Amount);
+            base.SetWindowAlpha(A);
         }
     }
 }

@@ -102,8 +102,7 @@ namespace UILibrary
             Y = Top;
             DimBefore = false;
 
-            // This overload does not reset ClippedRectangle, so the clip from any earlier SetClip
-            // is kept.
+            // As with the texture overload, clipping starts at the full picture.
             PictureBuffer = UISystem.Content.Load<Texture2D>(Picture);
             DisplayWidth = PictureBuffer.Width;
             DisplayHeight = PictureBuffer.Height;
@@ -113,6 +112,7 @@ namespace UILibrary
             DrawColor = Color.White;
 
             SourceRectangle = new Rectangle(0, 0, DisplayWidth, DisplayHeight);
+            ClippedRectangle = SourceRectangle;
 
             Origin = Vector2.Zero;
         }
@@ -198,9 +198,9 @@ namespace UILibrary
                 DestinationRectangle.Width = (int)ClippedRectangle.Width;
                 DestinationRectangle.Height = (int)ClippedRectangle.Height;
 
-                // The full source picture is drawn into the clipped destination size. A zero width
-                // or height skips the sprite, but the children are still drawn.
-                if (ClippedRectangle.Width != 0 && ClippedRectangle.Height != 0) Batch.Draw(PictureBuffer, DestinationRectangle, SourceRectangle, DrawColor,0,Origin,SpriteEffects.None,0.0f);
+                // Only the clipped part of the picture is drawn, at its own size. A zero width or
+                // height skips the sprite, but the children are still drawn.
+                if (ClippedRectangle.Width != 0 && ClippedRectangle.Height != 0) Batch.Draw(PictureBuffer, DestinationRectangle, ClippedRectangle, DrawColor,0,Origin,SpriteEffects.None,0.0f);
             }
             base.Draw(Batch, ParentX, ParentY);
         }

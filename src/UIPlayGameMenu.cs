@@ -223,6 +223,14 @@ namespace UILibrary
             // straight away, before any command or input is handled.
             if (UISystem.SignInChanged == true)
             {
+                try
+                {
+                    Content.Unload();
+                    Content.Dispose();
+                }
+                catch
+                {
+                }
                 UISystem.Windows.RemoveAt(0);
                 Callback.Invoke(GUID, UIMessages.ExitToTitleRequested, 0, 0);
                 return false;

@@ -269,6 +269,7 @@ namespace UILibrary
                 UISystem.InputSystem.BackPressed(Controller))
             {
                 UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
+                FadeTimer = 1.0f;
                 FadingOut = true;
             }
 

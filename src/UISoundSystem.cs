@@ -201,6 +201,7 @@ namespace UILibrary
             try
             {
                 BackgroundMusic.Stop(AudioStopOptions.AsAuthored);
+                BackgroundMusic.Dispose();
             }
             catch
             {
@@ -215,7 +216,9 @@ namespace UILibrary
             if (!SoundSystemReady) return;
             if (BackgroundMusic == null) return;
 
-            BackgroundMusic.Stop(AudioStopOptions.AsAuthored);
+            // Music that has ended may already have been disposed by Update.
+            if (!BackgroundMusic.IsDisposed)
+                BackgroundMusic.Stop(AudioStopOptions.AsAuthored);
             BackgroundMusic.Dispose();
             BackgroundMusic = null;
             Sounds[BackgroundMusicNumber].LastPlayedCue = null;
@@ -303,7 +306,7 @@ namespace UILibrary
 
             if (IncludeMusic)
             {
-                if (BackgroundMusic != null)
+                if (BackgroundMusic != null && !BackgroundMusic.IsDisposed)
                 {
                     if (BackgroundMusic.IsPlaying)
                         BackgroundMusic.Pause();
@@ -335,7 +338,7 @@ namespace UILibrary
 
             if (IncludeMusic)
             {
-                if (BackgroundMusic != null)
+                if (BackgroundMusic != null && !BackgroundMusic.IsDisposed)
                 {
                     if (BackgroundMusic.IsPaused)
                         BackgroundMusic.Resume();
@@ -370,6 +373,7 @@ namespace UILibrary
                         if (BackgroundMusic.IsPlaying)
                         {
                             BackgroundMusic.Stop(AudioStopOptions.AsAuthored);
+                            BackgroundMusic.Dispose();
                             BackgroundMusic = null;
                             Sounds[BackgroundMusicNumber].LastPlayedCue = null;
                         }
@@ -409,7 +413,7 @@ namespace UILibrary
 
         /// <summary>
         /// Which selects a 3D slot. CueNumber selects the regular slot whose registered name is
-        /// played. Any cue already in the 3D slot is stopped immediately.
+        /// played. Any cue already in the 3D slot is stopped immediately and disposed.
         /// </summary>
         public void Create3DSound(int Which, int CueNumber, ref Vector3 Position)
         {
@@ -418,6 +422,7 @@ namespace UILibrary
             {
                     if (Sounds3D[Which].PlayCue.IsPlaying)
                     Sounds3D[Which].PlayCue.Stop(AudioStopOptions.Immediate);
+                Sounds3D[Which].PlayCue.Dispose();
 
                 Sounds3D[Which].PlayCue = null;
             }
@@ -441,6 +446,7 @@ namespace UILibrary
             {
                     if (Sounds3D[Which].PlayCue.IsPlaying)
                     Sounds3D[Which].PlayCue.Stop(AudioStopOptions.Immediate);
+                Sounds3D[Which].PlayCue.Dispose();
 
                 Sounds3D[Which].PlayCue = null;
             }

@@ -13,7 +13,7 @@ namespace UILibrary
     {
         /// <summary>
         /// The default order is score descending, with ties broken by lower PlayerNumber first.
-        /// This method never returns 0, even when a player is compared with itself.
+        /// Only the same score and PlayerNumber compare as equal.
         /// </summary>
         public int CompareTo(object obj)
         {
@@ -25,11 +25,13 @@ namespace UILibrary
                 throw new ArgumentException("Tried to compare a Player with a " + obj.GetType().Name);
 
             // With ReverseSort the order becomes score ascending with no tie-break, so equal
-            // scores return 1 in both directions.
+            // scores compare as equal.
             if (UIHud.ReverseSort == true)
             {
                 if (Score < p.Score)
                     return -1;
+                if (Score == p.Score)
+                    return 0;
                 return 1;
             }
 
@@ -39,6 +41,8 @@ namespace UILibrary
             {
                 if (PlayerNumber < p.PlayerNumber)
                     return -1;
+                if (PlayerNumber == p.PlayerNumber)
+                    return 0;
                 return 1;
             }
             return 1;
@@ -82,10 +86,11 @@ namespace UILibrary
             if (other == null)
                 throw new ArgumentException("Tried to compare a Sortable Score with a " + obj.GetType().Name);
 
-            // Score descending. Equal scores always return 1, so no two items ever compare as
-            // equal.
+            // Score descending; equal scores compare as equal.
             if (Score > other.Score)
                 return -1;
+            if (Score == other.Score)
+                return 0;
             return 1;
         }
 

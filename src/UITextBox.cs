@@ -169,6 +169,12 @@ namespace UILibrary
                     {
                         //Otherwise we are done with the line
                         LineComplete = true;
+                        // A word wider than a whole line gets a line of its own.
+                        if (TextTemp == "")
+                        {
+                            TextTemp = SingleLine[TempStringCounter] + " ";
+                            TempStringCounter++;
+                        }
                         if (TextTemp.Contains("^"))
                         {
                             TextTemp = TextTemp.Replace('^', ' ');

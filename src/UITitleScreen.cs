@@ -177,8 +177,8 @@ namespace UILibrary
                 {
                     if (UISystem.CurrentPlayerData.SaveCancelled == false)
                     {
-                        // The device picker is built but not inserted into UISystem.Windows here.
                         UIGetStorageDevice GetDevice = new UIGetStorageDevice(StorageDeviceHandler, UISystem.ActiveController);
+                        UISystem.Windows.Insert(0, GetDevice);
                     }
                 }
             }
@@ -379,6 +379,7 @@ namespace UILibrary
                 else
                 {
                     Background.SetWindowAlpha(FadeTimer);
+                    Title.SetWindowAlpha(FadeTimer);
                     for (int i = 0; i < 7; i++) Ghosts[i].SetWindowAlpha(FadeTimer);
                     return (true);
                 }
@@ -603,8 +604,16 @@ namespace UILibrary
                     {
                         UISystem.InputSystem.ResetControllers();
                         // The Tell option checks sign-in, a LIVE connection, then messaging
-                        // privileges, showing one message box for the first that fails.
-                        SignedInGamer Gamer = Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[UISystem.ActiveController];
+                        // privileges, showing one message box for the first that fails. A failed
+                        // gamer lookup counts as nobody signed in, as it does for Play and Options.
+                        SignedInGamer Gamer = null;
+                        try
+                        {
+                            Gamer = Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[UISystem.ActiveController];
+                        }
+                        catch
+                        {
+                        }
                         if (Gamer == null)
                         {
                             UIMessageBox MessageBox = new UIMessageBox("Tell a Friend:", "You must be signed into a GamerTag to use this feature.", "", "Cancel", DefaultMessageBoxHandler);

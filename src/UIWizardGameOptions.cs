@@ -250,6 +250,14 @@ namespace UILibrary
                 catch
                 {
                 }
+                try
+                {
+                    Content.Unload();
+                    Content.Dispose();
+                }
+                catch
+                {
+                }
                 Callback(GUID, UIMessages.ExitToTitleRequested, 0, 0);
 
                 return false;

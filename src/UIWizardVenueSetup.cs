@@ -229,6 +229,7 @@ namespace UILibrary
             if (UISystem.SignInChanged)
             {
                 try {UISystem.Windows.RemoveAt(0);} catch{}
+                try {Content.Unload(); Content.Dispose();} catch{}
                 Callback(GUID, UIMessages.ExitToTitleRequested, 0, 0);
                 return false;
             }

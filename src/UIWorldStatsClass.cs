@@ -213,7 +213,7 @@ namespace UILibrary
             string filename = Path.Combine(container.Path, FileName);
 
             // Open a Streamer for saving.
-            Stream Streamer = File.Create(filename);
+            using Stream Streamer = File.Create(filename);
 
             // Create a serializer
             XmlSerializer Serial = new XmlSerializer(typeof(WorldStatsClass));
@@ -326,7 +326,7 @@ namespace UILibrary
                     string fileName = Path.Combine(container.Path, FileName);
 
                     // Open the file for reading.
-                    Stream Steam = File.OpenRead(fileName);
+                    using Stream Steam = File.OpenRead(fileName);
 
                     // Create a serializer
                     XmlSerializer Serial = new XmlSerializer(typeof(WorldStatsClass));

@@ -1,5 +1,6 @@
 // Stands in for Microsoft XNA Framework 3.1 (Microsoft.Xna.Framework.Audio, XACT). No sound is
-// made: a Cue keeps the state its calls give it and a category keeps its volume.
+// made: a Cue keeps the state its calls give it (a disposed one refuses them) and a category keeps
+// its volume.
 using System;
 using System.Collections.Generic;
 
@@ -89,23 +90,27 @@ namespace Microsoft.Xna.Framework.Audio
 
         public void Play()
         {
+            Refuse();
             IsPlaying = true;
         }
 
         public void Pause()
         {
+            Refuse();
             IsPlaying = false;
             IsPaused = true;
         }
 
         public void Resume()
         {
+            Refuse();
             IsPlaying = true;
             IsPaused = false;
         }
 
         public void Stop(AudioStopOptions options)
         {
+            Refuse();
             IsPlaying = false;
             IsPaused = false;
             IsStopped = true;
@@ -128,6 +133,12 @@ namespace Microsoft.Xna.Framework.Audio
         public void Dispose()
         {
             IsDisposed = true;
+        }
+
+        private void Refuse()
+        {
+            if (IsDisposed)
+                throw new ObjectDisposedException(Name);
         }
     }
 

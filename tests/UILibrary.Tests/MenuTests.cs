@@ -88,6 +88,16 @@ namespace UILibrary.Tests
             Assert.True(Shows("Page 1 of 2"));
             Assert.Equal(12, Device.Drawn.Count(Item => Item.Text != null && Item.Text.StartsWith("High Score")));
             Assert.False(Shows(Tag));
+
+            // Closed again while it fades in, it still closes.
+            Press(Buttons.B);
+            Hold(PlayerIndex.One, Buttons.A);
+            Frame();
+            Hold(PlayerIndex.One, Buttons.B);
+            Frame();
+            Hold(PlayerIndex.One);
+            Run(1);
+            Assert.IsType<UITitleScreen>(UISystem.Windows.Single());
         }
 
         [Fact]

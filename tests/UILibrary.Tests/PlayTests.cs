@@ -125,6 +125,17 @@ namespace UILibrary.Tests
             UI.HUDSetPlayerActive(1, false);
             Frame();
             Assert.True(Shows(@"HUD\RankNumbers\R1"));
+
+            // The next match opens a new HUD; the last one's entries are not counted.
+            UI.CloseHUD();
+            UI.OpenHUD(Handler);
+            UI.HUDSetPlayerActive(1, true);
+            UI.HUDAddPlayer(0, "Ann", null, 0, true);
+            UI.HUDAddPlayer(1, "Bob", null, 0, false);
+            UI.HUDSetPlayerScore(0, -10);
+            UI.HUDSetPlayerScore(1, 10);
+            Frame();
+            Assert.True(Shows(@"HUD\RankNumbers\R2"));
         }
 
         [Fact]

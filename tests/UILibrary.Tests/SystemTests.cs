@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -82,6 +83,12 @@ namespace UILibrary.Tests
 
             Assert.Equal(UIMessages.MB_Cancel, Messages.Last());
             Assert.Empty(UISystem.Windows);
+
+            // A word wider than the box gets a line of its own.
+            string Address = "www.example.com/marketplace/games/indie/avatar-pumpkin-smash";
+            UI.OpenMessageBox(PlayerIndex.One, Handler, "Box", "Go to " + Address + " now", "OK", "Cancel");
+            Frame();
+            Assert.True(Shows("Go to " + Address + " now"));
         }
 
         [Fact]
@@ -98,6 +105,33 @@ namespace UILibrary.Tests
 
             Press(Buttons.B);
             Assert.Equal(UIMessages.MB_Cancel, Messages.Single());
+        }
+
+        [Fact]
+        public void APictureFadesWithItsCaptionWhichFollowsItsCentringAndAClippedPictureStartsWhole()
+        {
+            UIPictureWindow Picture = new UIPictureWindow();
+            Picture.SetUp(100, 100, @"HUD\HealthText");
+            Picture.SetCaption("Health", UIPictureWindow.CaptionTypes.Right, Fonts.MessageBox, Color.White);
+            Picture.Centered = UIPictureWindow.Center.All;
+            UIPictureWindowClipped Bar = new UIPictureWindowClipped();
+            Bar.SetUp(0, 0, @"Options\BarFill");
+
+            foreach (float Step in new[] { 0.25f, 1.0f })
+            {
+                Picture.FadeWindowAlpha(Step);
+                Device.Drawn.Clear();
+                UISystem.DrawBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                Picture.Draw(UISystem.DrawBatch);
+                Bar.Draw(UISystem.DrawBatch);
+                UISystem.DrawBatch.End();
+                Assert.Equal(Device.Drawn[0].Color.A, Device.Drawn[1].Color.A);
+            }
+
+            Assert.Equal(new Vector2(68, 68), Device.Drawn[0].Position);
+            Assert.Equal(new Vector2(137, 84), Device.Drawn[1].Position);
+            Assert.Equal(0, Device.Drawn[0].Color.A);
+            Assert.Equal(@"Options\BarFill", Device.Drawn[2].Texture);
         }
 
         [Fact]
@@ -151,6 +185,14 @@ namespace UILibrary.Tests
             Assert.True(Sound.IsMusicPlaying());
             Sound.StopAllSounds(true);
             Assert.False(Sound.IsMusicPlaying());
+
+            // Music that ends is disposed by Update; stopping it still plays the end sound.
+            Sound.PlayBackgroundMusic(1);
+            Cue Music = (Cue)typeof(UISoundSystem).GetField("BackgroundMusic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Sound);
+            Music.Stop(AudioStopOptions.AsAuthored);
+            Sound.Update(TimeSpan.Zero, TimeSpan.Zero);
+            Sound.StopBackgroundMusic(0);
+            Assert.True(Sound.IsSoundPlaying(0));
 
             Sound.SetVolume("Music", 0.3f);
             Assert.Equal(0.3f, CategoryVolume("Music"));

@@ -2,6 +2,7 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Storage;
 using Xunit;
 
 namespace UILibrary.Tests
@@ -61,6 +62,21 @@ namespace UILibrary.Tests
             Assert.Equal(2, UISystem.CurrentPlayerData.GameMap);
             Assert.Equal(UIMessages.StartGameRequested, Messages.Last());
             Assert.Equal(0, Data1.Last());
+            Assert.Empty(UISystem.Windows);
+        }
+
+        [Fact]
+        public void APadsDevicePickerAsksNobodySignedInToSignInBeforeTheSelector()
+        {
+            StorageDevice Chosen = null;
+            UISystem.Windows.Insert(0, new UIGetStorageDevice(NewDevice => Chosen = NewDevice, PlayerIndex.One));
+            Run(1);
+            Assert.True(Shows("Sign In Required"));
+            Assert.Null(Chosen);
+
+            Press(Buttons.A);
+
+            Assert.NotNull(Chosen);
             Assert.Empty(UISystem.Windows);
         }
 

@@ -54,7 +54,6 @@ namespace UILibrary.Tests
             UISystem.MapNumber = 0;
             UISystem.LocationType = Options_GameType.FreeFlight;
             UIPlayGameMenu.Joining = false;
-            UIHud.SortablePlayerScores.Clear();
             UI = new UISystem(new ContentManager(new GameServiceContainer()), Device);
             Hold(PlayerIndex.One);
         }

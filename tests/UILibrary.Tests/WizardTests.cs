@@ -200,6 +200,15 @@ namespace UILibrary.Tests
 
             UI.SetJoinResults(Sessions(1));
             Frame();
+            // Y searches again, keeping the input.
+            Hold(PlayerIndex.One, Buttons.Y);
+            Frame();
+            Hold(PlayerIndex.One);
+            Assert.True(Frame());
+            Run(2);
+            Assert.Equal(3, Messages.Count(Message => Message == UIMessages.JoinGameBeginSearch));
+            UI.SetJoinResults(Sessions(1));
+            Frame();
             Press(Buttons.A);
             UI.SetJoinStatus(false);
             Run(1);
