@@ -87,7 +87,7 @@ namespace UILibrary
             if (FadingIn)
             {
                 // At four times real time the whole screen fades in within 0.25 seconds.
-                FadeTimer += TimePassed * 4.0f;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -102,7 +102,7 @@ namespace UILibrary
             }
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4.0f;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0.0f)
                 {
                     FadeTimer = 0.0f;

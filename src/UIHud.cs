@@ -201,7 +201,7 @@ namespace UILibrary
             {
                 // A factor of 4 makes a full fade last a quarter second, for example 0.25 s at
                 // TimePassed summed to 1.0.
-                FadeTimer += TimePassed * 4;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -211,7 +211,7 @@ namespace UILibrary
             }
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0)
                 {
                     FadeTimer = 0;

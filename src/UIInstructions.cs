@@ -46,7 +46,7 @@ namespace UILibrary
             if (FadingIn)
             {
                 // Update time
-                FadeTimer += (TimePassed * 4.0f);
+                FadeTimer += (TimePassed * UISystem.FADE_SPEED);
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -61,7 +61,7 @@ namespace UILibrary
             if (FadingOut)
             {
                 // Reverse the timer
-                FadeTimer -= (TimePassed * 4.0f);
+                FadeTimer -= (TimePassed * UISystem.FADE_SPEED);
                 if (FadeTimer <= 0.0f)
                 {
                     FadeTimer = 0.0f;
@@ -111,7 +111,7 @@ namespace UILibrary
 
             // If Right is pressed the thumbstick is pushed all the way right, start processing
             if (UISystem.InputSystem.DPadRightPressed(UISystem.ActiveController) || ((ThumbstickTimer == 0.0f) &&
-                (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) > 0.1f)))
+                (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) > UISystem.ANALOG_DEADZONE)))
             {
                 // Only pages 1 to 4 exist. Raising this limit needs a matching Instructions\PageN
                 // picture.
@@ -124,7 +124,7 @@ namespace UILibrary
                     UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
 
                     // Add a delay after every thumbstick toggle
-                    ThumbstickTimer = 0.25f;
+                    ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 }
                 else
                 {
@@ -135,7 +135,7 @@ namespace UILibrary
                     UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
 
                     // Add a delay after every thumbstick toggle
-                    ThumbstickTimer = 0.25f;
+                    ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 }
 
                 // Change the background page
@@ -145,7 +145,7 @@ namespace UILibrary
 
             // If Left is pressed or the thumbstick is pushed left, start processing
             if (UISystem.InputSystem.DPadLeftPressed(UISystem.ActiveController) || ((ThumbstickTimer == 0.0f) &&
-                (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) < -0.1f)))
+                (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) < -UISystem.ANALOG_DEADZONE)))
             {
                 if (CurrentPage > 1)
                 {
@@ -156,7 +156,7 @@ namespace UILibrary
                     UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
 
                     // Add a delay after every thumbstick toggle
-                    ThumbstickTimer = 0.25f;
+                    ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 }
                 else
                 {
@@ -167,7 +167,7 @@ namespace UILibrary
                     UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
 
                     // Add a delay after every thumbstick toggle
-                    ThumbstickTimer = 0.25f;
+                    ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 }
 
                 // Change the background page

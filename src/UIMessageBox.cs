@@ -117,7 +117,7 @@ namespace UILibrary
         {
             if (FadingIn)
             {
-                FadeTimer += TimePassed * 4;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -128,7 +128,7 @@ namespace UILibrary
 
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0)
                 {
                     FadeTimer = 0.0f;

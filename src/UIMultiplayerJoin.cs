@@ -541,13 +541,13 @@ namespace UILibrary
                                 TopSelection--;
                                 FillWells();
                                 UISystem.SoundSystem.PlaySound(1);
-                                Timer = 0.25f;
+                                Timer = UISystem.ANALOG_FREQUENCY;
                             }
                             return true;
                         }
                         CurrentSelection--;
                         UISystem.SoundSystem.PlaySound(1);
-                        Timer = 0.25f;
+                        Timer = UISystem.ANALOG_FREQUENCY;
                     }
 
                     // down or doN
@@ -562,7 +562,7 @@ namespace UILibrary
                                 TopSelection++;
                                 FillWells();
                                 UISystem.SoundSystem.PlaySound(1);
-                                Timer = 0.25f;
+                                Timer = UISystem.ANALOG_FREQUENCY;
                             }
                             return true;
                         }
@@ -576,9 +576,9 @@ namespace UILibrary
                         else
                         {
                             UISystem.SoundSystem.PlaySound(1);
-                            Timer = 0.25f;
+                            Timer = UISystem.ANALOG_FREQUENCY;
                         }
-                        Timer = 0.25f;
+                        Timer = UISystem.ANALOG_FREQUENCY;
                     }
 
                     // Cycle the timer.
@@ -602,13 +602,13 @@ namespace UILibrary
                                     TopSelection--;
                                     FillWells();
                                     UISystem.SoundSystem.PlaySound(1);
-                                    Timer = 0.25f;
+                                    Timer = UISystem.ANALOG_FREQUENCY;
                                 }
                                 return true;
                             }
                             CurrentSelection--;
                             UISystem.SoundSystem.PlaySound(1);
-                            Timer = 0.25f;
+                            Timer = UISystem.ANALOG_FREQUENCY;
                         }
 
                         // down
@@ -623,7 +623,7 @@ namespace UILibrary
                                     TopSelection++;
                                     FillWells();
                                     UISystem.SoundSystem.PlaySound(1);
-                                    Timer = 0.25f;
+                                    Timer = UISystem.ANALOG_FREQUENCY;
                                 }
                                 return true;
                             }
@@ -635,9 +635,9 @@ namespace UILibrary
                             else
                             {
                                 UISystem.SoundSystem.PlaySound(1);
-                                Timer = 0.25f;
+                                Timer = UISystem.ANALOG_FREQUENCY;
                             }
-                            Timer = 0.25f;
+                            Timer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
                 }

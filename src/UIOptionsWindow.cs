@@ -256,7 +256,7 @@ namespace UILibrary
             if (FadingIn)
             {
                 // Update time
-                FadeTimer += (TimePassed * 4.0f);
+                FadeTimer += (TimePassed * UISystem.FADE_SPEED);
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -271,7 +271,7 @@ namespace UILibrary
             if (FadingOut)
             {
                 // Reverse the timer
-                FadeTimer -= (TimePassed * 4.0f);
+                FadeTimer -= (TimePassed * UISystem.FADE_SPEED);
                 if (FadeTimer <= 0.0f)
                 {
                     FadeTimer = 0.0f;
@@ -322,20 +322,20 @@ namespace UILibrary
 
                 // Handle manual input, or thumbstick input with 250 ms of lockout time to prevent a racing cursor
                 if (UISystem.InputSystem.DPadDownPressed(UISystem.ActiveController) ||
-                   ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(UISystem.ActiveController) < -0.1f)))
+                   ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(UISystem.ActiveController) < -UISystem.ANALOG_DEADZONE)))
                 {
                     // Check bounds for scrolling and wrapping
                     if (Selection < Selections.MAX - 1)
                     {
                         Selection = Selection + 1;
                         UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                        ThumbstickTimer = 0.25f;
+                        ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         Selection = Selections.Music;
                         UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                        ThumbstickTimer = 0.25f;
+                        ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
 
                     // Update controls
@@ -348,20 +348,20 @@ namespace UILibrary
 
                 // Handle manual input, or thumbstick input with 250 ms of lockout time to prevent a racing cursor
                 if (UISystem.InputSystem.DPadUpPressed(UISystem.ActiveController) ||
-                    ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(UISystem.ActiveController) > 0.1f)))
+                    ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(UISystem.ActiveController) > UISystem.ANALOG_DEADZONE)))
                 {
                     // Check bounds for scrolling and wrapping
                     if (Selection > 0)
                     {
                         Selection = Selection - 1;
                         UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                        ThumbstickTimer = 0.25f;
+                        ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
                     else
                     {
                         Selection = Selections.SwapY;
                         UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                        ThumbstickTimer = 0.25f;
+                        ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                     }
 
                     // Update controls
@@ -377,7 +377,7 @@ namespace UILibrary
 
             // If Right is pressed the thumbstick is pushed all the way right, start processing
             if (UISystem.InputSystem.DPadRightPressed(UISystem.ActiveController) || 
-                ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) > 0.1f)))
+                ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) > UISystem.ANALOG_DEADZONE)))
             {
                 // If the music slider is selected then increase it
                 if (Selection == Selections.Music)
@@ -485,7 +485,7 @@ namespace UILibrary
 
             // If Left is pressed, process it
             if (UISystem.InputSystem.DPadLeftPressed(UISystem.ActiveController) || 
-                ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) < -0.1f)))
+                ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(UISystem.ActiveController) < -UISystem.ANALOG_DEADZONE)))
             {
                 // If the music slider is selected then decrease it
                 if (Selection == Selections.Music)

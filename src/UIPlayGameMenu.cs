@@ -392,7 +392,7 @@ namespace UILibrary
             {
                 // The fade speed is multiplied by 4, so a full fade takes 0.25 of whatever unit
                 // TimePassed uses. Fading out uses the same rate.
-                FadeTimer += TimePassed * 4.0f;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
 
                 if (FadeTimer >= 1.0f)
                 {
@@ -436,7 +436,7 @@ namespace UILibrary
 
             if (FadingOut == true)
             {
-                FadeTimer -= TimePassed * 4.0f;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
 
                 if (FadeTimer <= 0.0f)
                 {
@@ -570,70 +570,70 @@ namespace UILibrary
                 {
                     // A dead zone of 0.1 on each axis keeps stick drift near the centre from
                     // moving the selection.
-                    if ((UISystem.InputSystem.GetLeftStickXPosition(i) > 0.1f))
+                    if ((UISystem.InputSystem.GetLeftStickXPosition(i) > UISystem.ANALOG_DEADZONE))
                     {
                         if (SelectedButton < 2)
                         {
                             SelectedButton += 2;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton -= 2;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
 
-                    if (UISystem.InputSystem.GetLeftStickXPosition(i) < -0.1f)
+                    if (UISystem.InputSystem.GetLeftStickXPosition(i) < -UISystem.ANALOG_DEADZONE)
                     {
                         if (SelectedButton > 1)
                         {
                             SelectedButton -= 2;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton += 2;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
 
                     // Negative Y means the stick is pushed down, so it moves the selection the
                     // same way as D-pad down.
-                    if (UISystem.InputSystem.GetLeftStickYPosition(i) < -0.1f)
+                    if (UISystem.InputSystem.GetLeftStickYPosition(i) < -UISystem.ANALOG_DEADZONE)
                     {
                         if (SelectedButton < 3)
                         {
                             SelectedButton++;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
 
                         }
                         else
                         {
                             SelectedButton = 0;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
 
-                    if ((UISystem.InputSystem.GetLeftStickYPosition(i) > 0.1f))
+                    if ((UISystem.InputSystem.GetLeftStickYPosition(i) > UISystem.ANALOG_DEADZONE))
                     {
                         if (SelectedButton > 0)
                         {
                             SelectedButton--;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton = 3;
                             UISystem.SoundSystem.PlaySound(1);
-                            ThumbstickTimer = 0.25f;
+                            ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
 

@@ -241,7 +241,7 @@ namespace UILibrary
 
             if (FadingIn)
             {
-                FadeTimer += TimePassed * 4.0f;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -251,7 +251,7 @@ namespace UILibrary
             }
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4.0f;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0.0f)
                 {
                     FadeTimer = 0.0f;

@@ -202,7 +202,7 @@ namespace UILibrary
             if (FadingIn)
             {
                 // At four times the elapsed seconds, a full fade takes 0.25 s.
-                FadeTimer += TimePassed * 4;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -247,7 +247,7 @@ namespace UILibrary
 
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0)
                 {
                     FadeTimer = 0.0f;

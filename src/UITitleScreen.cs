@@ -455,65 +455,65 @@ namespace UILibrary
                     // wins in a frame.
                     for (PlayerIndex PIndex = PlayerIndex.One; (int)PIndex <= 3; PIndex = (PlayerIndex)((int)PIndex + 1))
                     {
-                        if (UISystem.InputSystem.GetLeftStickXPosition(PIndex) > 0.1f)
+                        if (UISystem.InputSystem.GetLeftStickXPosition(PIndex) > UISystem.ANALOG_DEADZONE)
                         {
                             if (SelectedButton < 3)
                             {
                                 SelectedButton += 3;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton -= 3;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
-                        if (UISystem.InputSystem.GetLeftStickXPosition(PIndex) < -0.1f)
+                        if (UISystem.InputSystem.GetLeftStickXPosition(PIndex) < -UISystem.ANALOG_DEADZONE)
                         {
                             if (SelectedButton > 2)
                             {
                                 SelectedButton -= 3;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton += 3;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
                         // A negative stick Y means pushed down, so it moves to the next button.
-                        if (UISystem.InputSystem.GetLeftStickYPosition(PIndex) < -0.1f)
+                        if (UISystem.InputSystem.GetLeftStickYPosition(PIndex) < -UISystem.ANALOG_DEADZONE)
                         {
                             if (SelectedButton < 5)
                             {
                                 SelectedButton += 1;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton = 0;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
-                        if (UISystem.InputSystem.GetLeftStickYPosition(PIndex) > 0.1f)
+                        if (UISystem.InputSystem.GetLeftStickYPosition(PIndex) > UISystem.ANALOG_DEADZONE)
                         {
                             if (SelectedButton > 0)
                             {
                                 SelectedButton -= 1;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton = 5;
                                 UISystem.SoundSystem.PlaySound(1);
-                                ThumbstickTimer = 0.25f;
+                                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
                     }

@@ -299,7 +299,7 @@ namespace UILibrary
 			if (FadingIn)
 			{
 				// Fades at 4 units per second, so a full fade takes a quarter second.
-				FadeTimer += TimePassed * 4.0f;
+				FadeTimer += TimePassed * UISystem.FADE_SPEED;
 				if (FadeTimer >= 1.0f)
 				{
 					FadeTimer = 1.0f;
@@ -308,7 +308,7 @@ namespace UILibrary
 			}
 			if (FadingOut)
 			{
-				FadeTimer -= TimePassed * 4.0f;
+				FadeTimer -= TimePassed * UISystem.FADE_SPEED;
 				if (FadeTimer <= 0.0f)
 				{
 					FadeTimer = 0.0f;
@@ -360,7 +360,7 @@ namespace UILibrary
 
             // The stick repeats only every 0.25 s through ThumbstickTimer, while D-pad presses act
             // at once. Up and down both swap rows on the 2x2 grid, 0<->2 and 1<->3.
-            if ((UISystem.InputSystem.DPadDownPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) < (-0.1f)))))
+            if ((UISystem.InputSystem.DPadDownPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) < -UISystem.ANALOG_DEADZONE))))
             {
                 switch (SelectedMapNumber)
                 {
@@ -381,10 +381,10 @@ namespace UILibrary
 					break;
                 }
                 UISystem.SoundSystem.PlaySound(1);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
-            if ((UISystem.InputSystem.DPadUpPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) > (0.1f)))))
+            if ((UISystem.InputSystem.DPadUpPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) > UISystem.ANALOG_DEADZONE))))
             {
                 switch (SelectedMapNumber)
                 {
@@ -405,12 +405,12 @@ namespace UILibrary
 					break;
 				}
                 UISystem.SoundSystem.PlaySound(1);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
             // Left and right step through all four items in order and wrap around. They don't stay
             // within a row.
-            if ((UISystem.InputSystem.DPadRightPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) > (0.1f)))))
+            if ((UISystem.InputSystem.DPadRightPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) > UISystem.ANALOG_DEADZONE))))
             {
                 switch (SelectedMapNumber)
                 {
@@ -431,10 +431,10 @@ namespace UILibrary
 					break;
 				}
 				UISystem.SoundSystem.PlaySound(1);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
-            if ((UISystem.InputSystem.DPadLeftPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) < (-0.1f)))))
+            if ((UISystem.InputSystem.DPadLeftPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) < -UISystem.ANALOG_DEADZONE))))
             {
                 switch (SelectedMapNumber)
                 {
@@ -455,7 +455,7 @@ namespace UILibrary
 					break;
 				}
 				UISystem.SoundSystem.PlaySound(1);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
 

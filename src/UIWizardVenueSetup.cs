@@ -237,7 +237,7 @@ namespace UILibrary
 
             if (FadingIn)
             {
-                FadeTimer += TimePassed * 4.0f;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer >= 1.0f)
                 {
                     FadeTimer = 1.0f;
@@ -248,7 +248,7 @@ namespace UILibrary
             // before the callback and the wizard step.
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4.0f;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
                 if (FadeTimer <= 0.0f)
                 {
                     FadeTimer = 0.0f;
@@ -300,7 +300,7 @@ namespace UILibrary
 
             // With two rows, up and down both swap between the top and bottom tile of the same
             // column.
-            if (UISystem.InputSystem.DPadDownPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickYPosition(Controller) < -0.1f))
+            if (UISystem.InputSystem.DPadDownPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickYPosition(Controller) < -UISystem.ANALOG_DEADZONE))
             {
                 switch (SelectedMapNumber)
                 {
@@ -310,10 +310,10 @@ namespace UILibrary
                     case 3: SelectedMapNumber = 1; break;
                 }
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
-            if (UISystem.InputSystem.DPadUpPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickYPosition(Controller) > 0.1f))
+            if (UISystem.InputSystem.DPadUpPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickYPosition(Controller) > UISystem.ANALOG_DEADZONE))
             {
                 switch (SelectedMapNumber)
                 {
@@ -323,12 +323,12 @@ namespace UILibrary
                     case 3: SelectedMapNumber = 1; break;
                 }
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
             // Left and right step through slots 0..3 in order and wrap around, so they cross rows
             // at the ends.
-            if (UISystem.InputSystem.DPadRightPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickXPosition(Controller) > 0.1f))
+            if (UISystem.InputSystem.DPadRightPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickXPosition(Controller) > UISystem.ANALOG_DEADZONE))
             {
                 switch (SelectedMapNumber)
                 {
@@ -338,10 +338,10 @@ namespace UILibrary
                     case 3: SelectedMapNumber = 0; break;
                 }
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
-            if (UISystem.InputSystem.DPadLeftPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickXPosition(Controller) < -0.1f))
+            if (UISystem.InputSystem.DPadLeftPressed(Controller) || (ThumbstickTimer == 0.0f && UISystem.InputSystem.GetLeftStickXPosition(Controller) < -UISystem.ANALOG_DEADZONE))
             {
                 switch (SelectedMapNumber)
                 {
@@ -351,7 +351,7 @@ namespace UILibrary
                     case 3: SelectedMapNumber = 2; break;
                 }
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
-                ThumbstickTimer = 0.25f;
+                ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
 

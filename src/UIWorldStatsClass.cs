@@ -502,7 +502,7 @@ namespace UILibrary
             if (FadingIn)
             {
                 // Multiplying by 4 makes a full fade take 0.25 seconds of TimePassed.
-                FadeTimer += TimePassed * 4;
+                FadeTimer += TimePassed * UISystem.FADE_SPEED;
 
                 if (FadeTimer >= 1.0f)
                 {
@@ -517,7 +517,7 @@ namespace UILibrary
             // If fading out.
             if (FadingOut)
             {
-                FadeTimer -= TimePassed * 4;
+                FadeTimer -= TimePassed * UISystem.FADE_SPEED;
 
                 if (FadeTimer <= 0.0f)
                 {
