@@ -305,7 +305,7 @@ namespace UILibrary
             {
                 ScoreCard.SetVisible(true);
                 ScoreCard.UpdatePlayers(false);
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
             }
 
             // Reset after use, so every frame's rank is computed from 1.

@@ -157,7 +157,7 @@ namespace UILibrary
                     Canceled = false;
                     FadeTimer = 1.0f;
                     FadingOut = true;
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 }
 
                 // When A and B are both pressed in the same frame, B is checked second and the
@@ -167,7 +167,7 @@ namespace UILibrary
                     Canceled = true;
                     FadeTimer = 1.0f;
                     FadingOut = true;
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 }
             }
             else
@@ -177,7 +177,7 @@ namespace UILibrary
                     Canceled = false;
                     FadeTimer = 1.0f;
                     FadingOut = true;
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 }
                 // For one controller, B cancels even when the B button has no caption.
                 if (UISystem.InputSystem.BPressed(Controller) == true)
@@ -185,7 +185,7 @@ namespace UILibrary
                     Canceled = true;
                     FadeTimer = 1.0f;
                     FadingOut = true;
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 }
             }
 

@@ -514,7 +514,7 @@ namespace UILibrary
             // Was the 'A' button, or Enter keys pressed?
             if (UISystem.InputSystem.APressed(Controller))
             {
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 // The index sent to the handler is absolute in availableSessions: TopSelection is
                 // the first session shown and CurrentSelection is a row from 0 to 3. For example,
                 // top 5 and row 2 join session 7.
@@ -540,13 +540,13 @@ namespace UILibrary
                             {
                                 TopSelection--;
                                 FillWells();
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 Timer = UISystem.ANALOG_FREQUENCY;
                             }
                             return true;
                         }
                         CurrentSelection--;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                         Timer = UISystem.ANALOG_FREQUENCY;
                     }
 
@@ -561,7 +561,7 @@ namespace UILibrary
                             {
                                 TopSelection++;
                                 FillWells();
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 Timer = UISystem.ANALOG_FREQUENCY;
                             }
                             return true;
@@ -575,7 +575,7 @@ namespace UILibrary
                         }
                         else
                         {
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             Timer = UISystem.ANALOG_FREQUENCY;
                         }
                         Timer = UISystem.ANALOG_FREQUENCY;
@@ -601,13 +601,13 @@ namespace UILibrary
                                 {
                                     TopSelection--;
                                     FillWells();
-                                    UISystem.SoundSystem.PlaySound(1);
+                                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                     Timer = UISystem.ANALOG_FREQUENCY;
                                 }
                                 return true;
                             }
                             CurrentSelection--;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             Timer = UISystem.ANALOG_FREQUENCY;
                         }
 
@@ -622,7 +622,7 @@ namespace UILibrary
                                 {
                                     TopSelection++;
                                     FillWells();
-                                    UISystem.SoundSystem.PlaySound(1);
+                                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                     Timer = UISystem.ANALOG_FREQUENCY;
                                 }
                                 return true;
@@ -634,7 +634,7 @@ namespace UILibrary
                             }
                             else
                             {
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 Timer = UISystem.ANALOG_FREQUENCY;
                             }
                             Timer = UISystem.ANALOG_FREQUENCY;

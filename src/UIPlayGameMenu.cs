@@ -497,13 +497,13 @@ namespace UILibrary
                 if (SelectedButton < 3)
                 {
                     SelectedButton++;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                    
                 }
                 else
                 {
                     SelectedButton = 0;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     
                 }
             }
@@ -513,12 +513,12 @@ namespace UILibrary
                 if (SelectedButton > 0)
                 {
                     SelectedButton--;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton = 3;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
 
@@ -529,12 +529,12 @@ namespace UILibrary
                 if (SelectedButton < 2)
                 {
                     SelectedButton += 2;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton -= 2;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
 
@@ -543,12 +543,12 @@ namespace UILibrary
                 if (SelectedButton > 1)
                 {
                     SelectedButton -= 2;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
                 else
                 {
                     SelectedButton += 2;
-                    UISystem.SoundSystem.PlaySound(1);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 }
             }
 
@@ -575,13 +575,13 @@ namespace UILibrary
                         if (SelectedButton < 2)
                         {
                             SelectedButton += 2;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton -= 2;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
@@ -591,13 +591,13 @@ namespace UILibrary
                         if (SelectedButton > 1)
                         {
                             SelectedButton -= 2;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton += 2;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
@@ -609,14 +609,14 @@ namespace UILibrary
                         if (SelectedButton < 3)
                         {
                             SelectedButton++;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
 
                         }
                         else
                         {
                             SelectedButton = 0;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
@@ -626,13 +626,13 @@ namespace UILibrary
                         if (SelectedButton > 0)
                         {
                             SelectedButton--;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                         else
                         {
                             SelectedButton = 3;
-                            UISystem.SoundSystem.PlaySound(1);
+                            UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                             ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                         }
                     }
@@ -648,7 +648,7 @@ namespace UILibrary
 
             if ((UISystem.InputSystem.BackPressed(Controller) == true) || (UISystem.InputSystem.BPressed(Controller) == true))
             {
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 //Out of here
                 FadeTimer = 1.0f;
                 FadingOut = true;
@@ -663,7 +663,7 @@ namespace UILibrary
             // handler and changes the caption to name the other mode.
             if ((UISystem.InputSystem.YPressed(Controller) == true))
             {
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 if (UsePlayerMatch == true)
                 {
                     UISystem.ShowTimedMessage("", "System Link Activated", 1.0f, TimedMessagePosition.Middle);
@@ -687,7 +687,7 @@ namespace UILibrary
                 // This cast depends on the button order matching PlayGameModes, as set up in the
                 // constructor.
                 UISystem.TempWizardData.PlayGameMode = (PlayGameModes)SelectedButton;
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 UISystem.CurrentPlayerData.PlayGameSelection = SelectedButton;
                
                 //Out of here

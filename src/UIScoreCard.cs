@@ -299,7 +299,7 @@ namespace UILibrary
             // The A press arms a fade-out, and the exit message is sent when that fade ends.
             if ((AButton.Visible == true) && UISystem.InputSystem.APressed(UISystem.ActiveController) == true)
             {
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 if (IsInGameScorecard == true)
                 {
                     SetVisible(false);// Close the scoreboard
@@ -327,14 +327,14 @@ namespace UILibrary
                 Online = false;
                 Host = false;
 
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 ExitMessage = UIMessages.ExitToTitleRequested;
                 FadingOut = true;
             }
 
             if ((XButton.Visible == true) && UISystem.InputSystem.XPressed(UISystem.ActiveController) == true)
             {
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                 // Opening the wizard makes Update and Draw hand off to it from the next frame on.
                 ChangeOptions = new UIWizardVenueSetup(Callback, UISystem.ActiveController, UISystem.Content, UIWizardVenueSetup.VenueSetupMode.RaceEnd);
             }

@@ -393,12 +393,12 @@ namespace UILibrary
                     if (SelectedButton < 3)
                     {
                         SelectedButton += 3;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                     else
                     {
                         SelectedButton -= 3;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                 }
                 if (UISystem.InputSystem.HasDPadLeftBeenPressedOnAnyController() == true)
@@ -406,12 +406,12 @@ namespace UILibrary
                     if (SelectedButton > 2)
                     {
                         SelectedButton -= 3;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                     else
                     {
                         SelectedButton += 3;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                 }
                 // Up and down step through all six buttons in index order and wrap between 0 and
@@ -421,12 +421,12 @@ namespace UILibrary
                     if (SelectedButton < 5)
                     {
                         SelectedButton += 1;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                     else
                     {
                         SelectedButton = 0;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                 }
                 if (UISystem.InputSystem.HasDPadUpBeenPressedOnAnyController() == true)
@@ -434,12 +434,12 @@ namespace UILibrary
                     if (SelectedButton > 0)
                     {
                         SelectedButton -= 1;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                     else
                     {
                         SelectedButton = 5;
-                        UISystem.SoundSystem.PlaySound(1);
+                        UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                     }
                 }
                 // Thumbstick moves repeat at most every 0.25 seconds, while D-pad presses act once
@@ -460,13 +460,13 @@ namespace UILibrary
                             if (SelectedButton < 3)
                             {
                                 SelectedButton += 3;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton -= 3;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
@@ -475,13 +475,13 @@ namespace UILibrary
                             if (SelectedButton > 2)
                             {
                                 SelectedButton -= 3;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton += 3;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
@@ -491,13 +491,13 @@ namespace UILibrary
                             if (SelectedButton < 5)
                             {
                                 SelectedButton += 1;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton = 0;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
@@ -506,13 +506,13 @@ namespace UILibrary
                             if (SelectedButton > 0)
                             {
                                 SelectedButton -= 1;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                             else
                             {
                                 SelectedButton = 5;
-                                UISystem.SoundSystem.PlaySound(1);
+                                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                             }
                         }
@@ -528,7 +528,7 @@ namespace UILibrary
                 Marker.SetXY(Buttons[SelectedButton].X-56, Buttons[SelectedButton].Y);
                 if (UISystem.InputSystem.HasBackBeenPressedOnAnyController() == true)
                 {
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                     if (Guide.IsTrialMode == false)
                     {
                         UIMessageBox MessageBox = new UIMessageBox("Quit Game:", "Are you sure you want to exit to the dashboard?", "Yes", "No", QuitMessageBoxHandler);
@@ -542,7 +542,7 @@ namespace UILibrary
                 }
                 if (UISystem.InputSystem.HasStartBeenPressedOnAnyController() == true || UISystem.InputSystem.HasABeenPressedOnAnyController() == true)
                 {
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                     // The controller that confirmed becomes the active one for every prompt that
                     // follows.
                     UISystem.ActiveController = UISystem.InputSystem.LastControllerPressed;

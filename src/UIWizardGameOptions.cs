@@ -380,7 +380,7 @@ namespace UILibrary
 					SelectedMapNumber = 1;
 					break;
                 }
-                UISystem.SoundSystem.PlaySound(1);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
@@ -404,7 +404,7 @@ namespace UILibrary
 					SelectedMapNumber = 1;
 					break;
 				}
-                UISystem.SoundSystem.PlaySound(1);
+                UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
@@ -430,7 +430,7 @@ namespace UILibrary
 					SelectedMapNumber = 0;
 					break;
 				}
-				UISystem.SoundSystem.PlaySound(1);
+				UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
@@ -454,7 +454,7 @@ namespace UILibrary
 					SelectedMapNumber = 2;
 					break;
 				}
-				UISystem.SoundSystem.PlaySound(1);
+				UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
                 ThumbstickTimer = UISystem.ANALOG_FREQUENCY;
                 UpdateLocation();
             }
@@ -499,7 +499,7 @@ namespace UILibrary
                 // reason.
                 if (SetupMode != VenueSetupMode.RaceEnd)
                 {
-                    UISystem.SoundSystem.PlaySound(0);
+                    UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
                     FadeTimer = 1.0f;
                     FadingOut = true;
                     ExitMessage = UIMessages.WizardVenueSelectionFinished;
@@ -513,7 +513,7 @@ namespace UILibrary
                 // Commits the choice to the saved player data before any host or start path runs.
                 UISystem.CurrentPlayerData.GameType = UISystem.TempWizardData.GameType;
 				UISystem.SavePlayerData();
-                UISystem.SoundSystem.PlaySound(0);
+                UISystem.SoundSystem.PlaySound((int)Sounds.ButtonClick);
 
                 if (SetupMode == VenueSetupMode.HostPublicGame)
                 {
