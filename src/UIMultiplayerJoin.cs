@@ -323,9 +323,8 @@ namespace UILibrary
 
             Name.SetText(Session.HostGamertag);
 
-            // A value of 0 in property 4 shows the teams label, and any other value shows free for
-            // all.
-            if (Session.SessionProperties[4].Value == 0)
+            // A Mode of 0 shows the teams label, and any other value shows free for all.
+            if (Session.SessionProperties[(int)SessionProperty.Mode].Value == 0)
             {
                 Players.SetText("Teams - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxSes.ToString());
 
@@ -335,30 +334,30 @@ namespace UILibrary
                 Players.SetText("Free for All - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxSes.ToString());
             }
 
-            // Property 3 picks a map picture from 0 to 3. Any other value leaves the picture as it
-            // was, which may be the one from a session shown earlier in this well.
-            if (Session.SessionProperties[3].Value == 0)
+            // The Map property picks a map picture from 0 to 3. Any other value leaves the picture
+            // as it was, which may be the one from a session shown earlier in this well.
+            if (Session.SessionProperties[(int)SessionProperty.Map].Value == 0)
             {
                 GameType.SetUp(815, 16, "Multiplayer\\Map0");
             }
 
-            if (Session.SessionProperties[3].Value == 1)
+            if (Session.SessionProperties[(int)SessionProperty.Map].Value == 1)
             {
                 GameType.SetUp(815, 16, "Multiplayer\\Map1");
             }
 
-            if (Session.SessionProperties[3].Value == 2)
+            if (Session.SessionProperties[(int)SessionProperty.Map].Value == 2)
             {
                 GameType.SetUp(815, 16, "Multiplayer\\Map2");
             }
 
-            if (Session.SessionProperties[3].Value == 3)
+            if (Session.SessionProperties[(int)SessionProperty.Map].Value == 3)
             {
                 GameType.SetUp(815, 16, "Multiplayer\\Map3");
             }
 
-            // Property 5 is shown as a number with no check of its range.
-            Voice.SetText("Chatting: " + Session.SessionProperties[5].Value.ToString());
+            // The VoiceChat property is shown as a number with no check of its range.
+            Voice.SetText("Chatting: " + Session.SessionProperties[(int)SessionProperty.VoiceChat].Value.ToString());
 
             // show the well
             Well.SetVisible(true);

@@ -456,12 +456,12 @@ namespace UILibrary
 
                     Callback.Invoke(GUID, ExitMessage, 0, 0);
 
-                    // After a confirmed exit, Host (button 2) moves the wizard to step 5. Offline
+                    // After a confirmed exit, Host moves the wizard to step 5. Offline
                     // is the only other choice that fades out on confirm, and it moves to step 3.
                     // A cancel moves to neither.
                     if (Canceled == false)
                     {
-                        if (SelectedButton == 2)
+                        if (SelectedButton == (int)PlayGameModes.Host)
                         {
                             UISystem.StepWizard(5);
                         }
@@ -691,7 +691,7 @@ namespace UILibrary
                 UISystem.CurrentPlayerData.PlayGameSelection = SelectedButton;
                
                 //Out of here
-                if (SelectedButton == 0)
+                if (SelectedButton == (int)PlayGameModes.Offline)
                 {
                     FadeTimer = 1.0f;
                     FadingOut = true;
@@ -704,19 +704,19 @@ namespace UILibrary
                 if (MultiplayerAllowed() == true)
                 {
                     //Online
-                    if (SelectedButton == 1)
+                    if (SelectedButton == (int)PlayGameModes.QuickMatch)
                     {
                         Command = MultiplayerCommands.TriggerQuickMatch; 
                     }
                     //Host
-                    if (SelectedButton == 2)
+                    if (SelectedButton == (int)PlayGameModes.Host)
                     {
                         FadeTimer = 1.0f;
                         FadingOut = true;
                         ExitMessage = UIMessages.None;
                     }
                     //Join
-                    if (SelectedButton == 3)
+                    if (SelectedButton == (int)PlayGameModes.Join)
                     {
                         // The join window shares this menu's ContentManager, so unloading it on
                         // JoinSuccess also releases the join window's assets.

@@ -549,7 +549,7 @@ namespace UILibrary
                     UISystem.InputSystem.ResetControllers();
                     // Options requires sign-in and a save device first, unless saving was already
                     // declined; each prompt returns so only one window opens per press.
-                    if (SelectedButton == 3)
+                    if (SelectedButton == (int)Options.Options)
                     {
                         SignedInGamer Gamer = null;
                         // Reading SignedInGamers can throw when gamer services are unavailable;
@@ -582,12 +582,12 @@ namespace UILibrary
                         UIOptionsWindow Options = new UIOptionsWindow(Callback, UISystem.ActiveController);
                         UISystem.Windows.Insert(0, Options);
                     }
-                    if (SelectedButton == 1)
+                    if (SelectedButton == (int)Options.Help)
                     {
                         UIInstructions Instructions = new UIInstructions();
                         UISystem.Windows.Insert(0, Instructions);
                     }
-                    if (SelectedButton == 2)
+                    if (SelectedButton == (int)Options.Ranks)
                     {
                         if (Guide.IsTrialMode == true)
                         {
@@ -600,7 +600,7 @@ namespace UILibrary
                             UISystem.Windows.Insert(0, RankingsWindow);
                         }
                     }
-                    if (SelectedButton == 4)
+                    if (SelectedButton == (int)Options.Tell)
                     {
                         UISystem.InputSystem.ResetControllers();
                         // The Tell option checks sign-in, a LIVE connection, then messaging
@@ -648,7 +648,7 @@ namespace UILibrary
                         {
                         }
                     }
-                    if (SelectedButton == 5)
+                    if (SelectedButton == (int)Options.Quit)
                     {
                         if (Guide.IsTrialMode == false)
                         {
@@ -683,7 +683,7 @@ namespace UILibrary
                     }
                     // Play needs the same sign-in and device checks as Options before the fade-out
                     // that starts the game.
-                    if (SelectedButton == 0)
+                    if (SelectedButton == (int)Options.Play)
                     {
                         SignedInGamer Gamer = null;
                         try
