@@ -176,7 +176,7 @@ namespace UILibrary
                 // still runs after a failed serialize.
                 container.Dispose();
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 UISystem.ErrorMessage = "Save Player Data: Container failed to dispose.";
             }
@@ -273,7 +273,7 @@ namespace UILibrary
 
                 return LoadedPlayerData;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new PlayerData();
             }

@@ -19,10 +19,6 @@ namespace UILibrary
         public int Width = 0;
         public int Height = 0;
         public bool Autosize = false;   // if the window should be automatically sized to fit any graphics or caption
-        /// <summary>
-        /// Not read by any of the methods shown here.
-        /// </summary>
-        private Vector2 v;  // temp
 
         // for HUD
         public int MoveToX = -1;
@@ -90,7 +86,7 @@ namespace UILibrary
         {
             // Amount is expected to be in 0..1; 0.5 gives alpha 127. Values outside that range
             // wrap when cast to byte.
-            DrawColor.A = (byte)(((float)255) * Amount);
+            DrawColor.A = (byte)(255 * Amount);
             base.SetWindowAlpha(Amount);
         }
 

@@ -101,9 +101,6 @@ namespace UILibrary
 
             Callback = Handler;
 
-            int Width = 72;
-            int Height = 72;
-
             for (int i = 0; i < 10; i++)
             {
                 NumbersWhite[i] = UISystem.Content.Load<Texture2D>(@"HUD\Numbers\White\N" + i);

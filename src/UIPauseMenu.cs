@@ -45,7 +45,7 @@ namespace UILibrary
         };
 
         //Controller that shows the pause menu
-        private PlayerIndex Controller = (PlayerIndex)0;
+        private PlayerIndex Controller = PlayerIndex.One;
 
         //Last exit message sent
         private UIMessages ExitMessage = UIMessages.None;

@@ -372,11 +372,11 @@ namespace UILibrary
                 // ScaleX 0.5 moves 50 pixels left.
                 if (Centered == Center.LeftRight || Centered == Center.All)
                 {
-                    v.X -= (int)((float)SourceRectangle.Width * ScaleX / 2.0);
+                    v.X -= (int)(SourceRectangle.Width * ScaleX / 2.0);
                 }
                 if (Centered == Center.UpDown || Centered == Center.All)
                 {
-                    v.Y -= (int)((float)SourceRectangle.Height * ScaleY / 2.0);
+                    v.Y -= (int)(SourceRectangle.Height * ScaleY / 2.0);
                 }
                 if (CaptionType == CaptionTypes.Top)
                 {
@@ -436,7 +436,7 @@ namespace UILibrary
         {
             // This lowers the picture's own alpha by Amount, no lower than 0, and the caption and
             // base window take the picture's new alpha.
-            float A = (float)DrawColor.A / 255.0f;
+            float A = DrawColor.A / 255.0f;
             A -= Amount;
             if (A < 0.0f) A = 0.0f;
             DrawColor.A = (byte)(255.0f * A);

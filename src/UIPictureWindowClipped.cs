@@ -195,8 +195,8 @@ namespace UILibrary
 
                 DestinationRectangle.X = (int)v.X;
                 DestinationRectangle.Y = (int)v.Y;
-                DestinationRectangle.Width = (int)ClippedRectangle.Width;
-                DestinationRectangle.Height = (int)ClippedRectangle.Height;
+                DestinationRectangle.Width = ClippedRectangle.Width;
+                DestinationRectangle.Height = ClippedRectangle.Height;
 
                 // Only the clipped part of the picture is drawn, at its own size. A zero width or
                 // height skips the sprite, but the children are still drawn.

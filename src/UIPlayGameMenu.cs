@@ -352,7 +352,7 @@ namespace UILibrary
                         Joining = false;
                         State = States.None;
                         UISystem.CloseTimedMessageBox();
-                        Command = MultiplayerCommands.None;;
+                        Command = MultiplayerCommands.None;
 
                         UIMessageBox MB = new UIMessageBox("Join Game:",
                                                            "An error occurred while connecting to the game.",
@@ -431,7 +431,7 @@ namespace UILibrary
 
                 // A sideways sway of up to 145 pixels is added to the base column. With progress
                 // 0.2, the offset is sin(1.0) * 145, which is about 122 pixels.
-                this.Ghosts[i].SetXY((int)(GhostX[i] + (float)Math.Sin((double)(GhostTimer[i] * 5.0f)) * 145.0f), (int)GhostY[i]);
+                this.Ghosts[i].SetXY((int)(GhostX[i] + (float)Math.Sin(GhostTimer[i] * 5.0f) * 145.0f), (int)GhostY[i]);
             }
 
             if (FadingOut == true)

@@ -24,7 +24,7 @@ namespace UILibrary
         /// Always the first controller until the constructor sets it; Gamer.SignedInGamers is read
         /// with this index once the sign-in screen has been shown.
         /// </summary>
-        private PlayerIndex Controller = (PlayerIndex)0;
+        private PlayerIndex Controller = PlayerIndex.One;
         private bool SignedIn = false;
 
         /// <summary>

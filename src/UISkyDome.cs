@@ -20,7 +20,7 @@ namespace UILibrary
         private float ScaleY = 250f;
         private float ScaleZ = 250f;
 
-        private float aspectRatio = (float)(16) / (float)(18);
+        private float aspectRatio = 16f / 18f;
         private bool IsNight = false;
 
         private Vector3 cp = Vector3.Zero;
@@ -28,7 +28,7 @@ namespace UILibrary
         /// <summary>
         /// Fixed 45 degree field of view, 32/18 (about 1.78) aspect ratio, near 1, far 175000.
         /// </summary>
-        private Matrix Perspective = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), (float)(32) / (float)(18), 1, 175000f);
+        private Matrix Perspective = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), 32f / 18f, 1, 175000f);
 
         /// <summary>
         /// Scales the dome 25 times on every axis before it is moved to the camera.

@@ -72,17 +72,12 @@ namespace UILibrary
 
     public class SortablePlayerScore : IComparable
     {
-        /// <summary>
-        /// The compared object is held in a field, so sharing one instance across concurrent sorts
-        /// would overwrite it.
-        /// </summary>
-        private SortablePlayerScore other;
         public int CompareTo(object obj)
         {
             if (obj == null)
                 throw new ArgumentException("Can't compare Sortable Score to null");
 
-            other = obj as SortablePlayerScore;
+            SortablePlayerScore other = obj as SortablePlayerScore;
             if (other == null)
                 throw new ArgumentException("Tried to compare a Sortable Score with a " + obj.GetType().Name);
 

@@ -381,7 +381,7 @@ namespace UILibrary
 
             // Windows are drawn back to front, from the last index down to 0, so the front window,
             // index 0, is painted over the others.
-            for (int i = Windows.Count() - 1; i >= 0; i--)
+            for (int i = Windows.Count - 1; i >= 0; i--)
             {
                 // An exception from one window's draw is swallowed so the rest of the stack still
                 // draws. Because of that, DrawRunning is still cleared at the end of the method.
@@ -450,7 +450,7 @@ namespace UILibrary
 
         public static int GetFontHeight(Fonts WhichFont)
         {
-            return (int)FontGlyphs[(int)WhichFont].LineSpacing;
+            return FontGlyphs[(int)WhichFont].LineSpacing;
         }
 
         public static int GetTextLength(Fonts WhichFont, string Text)
@@ -513,8 +513,7 @@ namespace UILibrary
             // The wizard starts from the map and game type saved in the player's data.
             TempWizardData.Location = CurrentPlayerData.GameMap;
             TempWizardData.GameType = CurrentPlayerData.GameType;
-            UIPlayGameMenu originstep = null;
-            originstep = new UIPlayGameMenu(Handler, Controller, Content);
+            UIPlayGameMenu originstep = new UIPlayGameMenu(Handler, Controller, Content);
             // StepWizard is static and routes every later step through this handler, so it must be
             // set before any step runs.
             WizardMessageHandler = Handler;
@@ -1547,8 +1546,7 @@ namespace UILibrary
             {
                 // send event to game "we are beginning venue change select"
                 MainGameCallback(Guid.Empty, UIMessages.InGameVenueSelectComfirmed, 0, 0);
-                UIWizardVenueSetup originstep = null;
-                originstep = new UIWizardVenueSetup(MainGameCallback, ActiveController, Content, UIWizardVenueSetup.VenueSetupMode.RaceEnd);
+                UIWizardVenueSetup originstep = new UIWizardVenueSetup(MainGameCallback, ActiveController, Content, UIWizardVenueSetup.VenueSetupMode.RaceEnd);
                 // make the game wizard the active window
                 Windows.Insert(0, originstep);
             }

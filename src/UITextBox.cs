@@ -188,7 +188,7 @@ namespace UILibrary
                 TextTemp = TextTemp.Replace("  ", " ");
 
                 //Reduce the last string as it will be the remaining string
-                String StringOut = String.Format("{0}", TextTemp);
+                String StringOut = TextTemp;
                 // The trailing space added after each word is trimmed here, so stored lines carry
                 // no edge spaces.
                 StringOut = StringOut.Trim();

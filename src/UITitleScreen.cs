@@ -453,7 +453,7 @@ namespace UILibrary
                 {
                     // Every controller from One to Four is polled, so whichever stick moves last
                     // wins in a frame.
-                    for (PlayerIndex PIndex = PlayerIndex.One; (int)PIndex <= 3; PIndex = (PlayerIndex)((int)PIndex + 1))
+                    for (PlayerIndex PIndex = PlayerIndex.One; PIndex <= PlayerIndex.Four; PIndex++)
                     {
                         if (UISystem.InputSystem.GetLeftStickXPosition(PIndex) > UISystem.ANALOG_DEADZONE)
                         {

@@ -196,7 +196,7 @@ namespace UILibrary
 
             // Repeats the switch above without its range check. A GameType outside 0-3 would later
             // index past the end of Buttons_Maps during the pulsing loop.
-            SelectedMapNumber = (int) UISystem.TempWizardData.GameType;
+            SelectedMapNumber = UISystem.TempWizardData.GameType;
         }
 
         void UpdateButtonPositions()

@@ -506,7 +506,7 @@ namespace UILibrary
 
                 if (FadeTimer >= 1.0f)
                 {
-                    FadeTimer = (float)(1);
+                    FadeTimer = 1.0f;
                     FadingIn = false;
                 }
                 Background.SetWindowAlpha(FadeTimer);
