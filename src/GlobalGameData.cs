@@ -90,13 +90,13 @@ namespace UILibrary
                 }
                 StorageContainer Container = Storage.OpenContainer("Avatar Pumpkin Smash");
                 string path = Path.Combine(Container.Path, "Global Data");
-                bool ret_val = File.Exists(path);
-                if (!ret_val)
+                bool FileFound = File.Exists(path);
+                if (!FileFound)
                 {
                     UISystem.ErrorMessage = "Load Global Data: Could not find " + path;
                 }
                 Container.Dispose();
-                return ret_val;
+                return FileFound;
             }
             catch (System.Exception Exc)
             {

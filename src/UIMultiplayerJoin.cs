@@ -319,19 +319,19 @@ namespace UILibrary
         {
             // The capacity is the joined players plus the open public and private slots. For
             // example, 3 joined with 4 public and 1 private open shows "3 of 8".
-            int MaxSes = Session.CurrentGamerCount + Session.OpenPublicGamerSlots + Session.OpenPrivateGamerSlots;
+            int MaxPlayers = Session.CurrentGamerCount + Session.OpenPublicGamerSlots + Session.OpenPrivateGamerSlots;
 
             Name.SetText(Session.HostGamertag);
 
             // A Mode of 0 shows the teams label, and any other value shows free for all.
             if (Session.SessionProperties[(int)SessionProperty.Mode].Value == 0)
             {
-                Players.SetText("Teams - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxSes.ToString());
+                Players.SetText("Teams - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxPlayers.ToString());
 
             }
             else
             {
-                Players.SetText("Free for All - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxSes.ToString());
+                Players.SetText("Free for All - Players: " + Session.CurrentGamerCount.ToString() + " of " + MaxPlayers.ToString());
             }
 
             // The Map property picks a map picture from 0 to 3. Any other value leaves the picture
@@ -528,7 +528,7 @@ namespace UILibrary
             {
                 if (availableSessions.Count > 0)
                 {
-                    // up or uP
+                    // up
                     if (UISystem.InputSystem.HasDPadUpBeenPressedOnAnyController())
                     {
                         // On the top row, moving up scrolls the list instead of moving the row.
@@ -549,7 +549,7 @@ namespace UILibrary
                         Timer = UISystem.ANALOG_FREQUENCY;
                     }
 
-                    // down or doN
+                    // down
                     if (UISystem.InputSystem.HasDPadDownBeenPressedOnAnyController())
                     {
                         // On the bottom row, moving down scrolls the list by one while sessions

@@ -491,9 +491,9 @@ namespace UILibrary
                 //Restart level
                 if (SelectedButton == (int)Options.Restart)
                 {
-                    UIMessageBox ExitToTitle = new UIMessageBox("Quit Game:", "Are you sure you want to restart the current level?", "Yes", "No", QuitMessageBoxHandler);
+                    UIMessageBox RestartLevel = new UIMessageBox("Quit Game:", "Are you sure you want to restart the current level?", "Yes", "No", QuitMessageBoxHandler);
                     ExitMessage = UIMessages.RestartLevelRequested;
-                    UISystem.Windows.Insert(0, ExitToTitle);
+                    UISystem.Windows.Insert(0, RestartLevel);
                 }
             }
 

@@ -735,8 +735,8 @@ namespace UILibrary
             if (Message == UIMessages.MB_OK)
             {
                 // Choosing "Unlock Now" puts the purchase window in front of this menu.
-                UIBuyMe Handler = new UIBuyMe(this.Callback, this.Controller);
-                UISystem.Windows.Insert(0, Handler);
+                UIBuyMe BuyMe = new UIBuyMe(this.Callback, this.Controller);
+                UISystem.Windows.Insert(0, BuyMe);
             }
         }
         /// <summary>

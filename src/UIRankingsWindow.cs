@@ -143,10 +143,10 @@ namespace UILibrary
             int s = (Index / 12) * 12;
 
             Color c = Color.White;
-            string GroovyDude = "";
+            string SignedInGamertag = "";
             try
             {
-                if (Gamer.SignedInGamers[Controller] != null) GroovyDude = Gamer.SignedInGamers[Controller].Gamertag;
+                if (Gamer.SignedInGamers[Controller] != null) SignedInGamertag = Gamer.SignedInGamers[Controller].Gamertag;
             }
             catch { }
             for (int i = 0; i < 12; i++)
@@ -157,7 +157,7 @@ namespace UILibrary
                 // not remain.
                 if (s + i < UISystem.RankingData[(int)RankMode].Data.Count)
                 {
-                    if (GroovyDude == UISystem.RankingData[(int)RankMode].Data[s + i].GamerTag)
+                    if (SignedInGamertag == UISystem.RankingData[(int)RankMode].Data[s + i].GamerTag)
                         c = Color.Yellow;
 
                     RankNumber[i].SetText(UISystem.RankingData[(int)RankMode].Data[s + i].Rank.ToString());
@@ -190,10 +190,10 @@ namespace UILibrary
             int s = (CurrentPage*12) - 12;
 
             Color c = Color.White;
-            string GroovyDude = "";
+            string SignedInGamertag = "";
             try
             {
-                if (Gamer.SignedInGamers[Controller] != null) GroovyDude = Gamer.SignedInGamers[Controller].Gamertag;
+                if (Gamer.SignedInGamers[Controller] != null) SignedInGamertag = Gamer.SignedInGamers[Controller].Gamertag;
             }
             catch { }
 
@@ -203,7 +203,7 @@ namespace UILibrary
 
                 if (s + i < UISystem.RankingData[(int)RankMode].Data.Count)
                 {
-                    if (GroovyDude == UISystem.RankingData[(int)RankMode].Data[s + i].GamerTag)
+                    if (SignedInGamertag == UISystem.RankingData[(int)RankMode].Data[s + i].GamerTag)
                         c = Color.Yellow;
 
                     RankNumber[i].SetText(UISystem.RankingData[(int)RankMode].Data[s + i].Rank.ToString());

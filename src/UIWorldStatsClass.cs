@@ -18,8 +18,8 @@ namespace UILibrary
         public bool Changed = false;
         public bool Reversed = false;
         /// <summary>
-        /// Sort sets this only while it sorts a reversed table, so WorldStatData's comparer can
-        /// presumably read it and sort lower scores first. Because it is static, it is shared by
+        /// Sort sets this only while it sorts a reversed table, so WorldStatData's comparer reads it
+        /// and sorts lower scores first. Because it is static, it is shared by
         /// every table.
         /// </summary>
         public static bool ReverseSort = false;
@@ -326,16 +326,16 @@ namespace UILibrary
                     string fileName = Path.Combine(container.Path, FileName);
 
                     // Open the file for reading.
-                    using Stream Steam = File.OpenRead(fileName);
+                    using Stream Streamer = File.OpenRead(fileName);
 
                     // Create a serializer
                     XmlSerializer Serial = new XmlSerializer(typeof(WorldStatsClass));
 
                     // Deserialize the data.
-                    WorldStats = (WorldStatsClass)Serial.Deserialize(Steam);
+                    WorldStats = (WorldStatsClass)Serial.Deserialize(Streamer);
 
                     // Close the stream.
-                    Steam.Close();
+                    Streamer.Close();
 
                     // Dispose the container, to commit changes.
                     container.Dispose();

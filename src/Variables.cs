@@ -49,8 +49,8 @@ namespace UILibrary
     public struct WizardData
     {
         /// <summary>
-        /// These are stored as ints rather than enums. GameType is presumably an Options_GameType
-        /// value cast to int.
+        /// These are stored as ints rather than enums. GameType is the game type picker's choice:
+        /// 0 FFA8, 1 FFA16, 2 Team8, 3 Team16.
         /// </summary>
         public int Location;
         public int GameType;
