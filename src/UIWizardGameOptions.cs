@@ -59,7 +59,7 @@ namespace UILibrary
         }
 
 		internal static ContentManager Content = null;
-        UIGridFrameWindow MapsWindow = null;
+        UIGridFrameWindow GameTypesWindow = null;
         UIPictureWindow BackgroundPicture = null;
         UIPictureWindow WindowPicture = null;
 		UIPictureWindow Back = null;
@@ -67,14 +67,14 @@ namespace UILibrary
 
         bool Canceled = false;
 
-        int MaxMaps = 4;
+        int MaxGameTypes = 4;
         // index of the currently selected game type
-        int SelectedMapNumber = 0;  // the selected menu item
-        UIPictureWindow[] Buttons_Maps = new UIPictureWindow[4];
+        int SelectedGameType = 0;  // the selected menu item
+        UIPictureWindow[] Buttons_GameTypes = new UIPictureWindow[4];
         /// <summary>
         /// Only the first four entries are used, one per button.
         /// </summary>
-        float[] ButtonScale_Maps = new float[7];
+        float[] ButtonScale_GameTypes = new float[7];
 
         PlayerIndex Controller = PlayerIndex.One;
 
@@ -98,26 +98,26 @@ namespace UILibrary
 			BackgroundPicture = new UIPictureWindow();
 			BackgroundPicture.SetUp(0, 0, Content.Load<Texture2D>("TitleScreen\\Background"));
 
-            MapsWindow = new UIGridFrameWindow();
-            MapsWindow.CreateNoTitle(119, 61, 1280, 235, "");
-            MapsWindow.SetVisible(true);
+            GameTypesWindow = new UIGridFrameWindow();
+            GameTypesWindow.CreateNoTitle(119, 61, 1280, 235, "");
+            GameTypesWindow.SetVisible(true);
 			
 			WindowPicture = new UIPictureWindow();
 			WindowPicture.SetUp(0, 0, Content.Load<Texture2D>("GameOptions\\Background"));
-			MapsWindow.AddChild(WindowPicture);
+			GameTypesWindow.AddChild(WindowPicture);
 
 			Options_GameType MyGameType = Options_GameType.FFA8;
 
-            ButtonScale_Maps[0] = 0.75f;
-            ButtonScale_Maps[1] = 0.75f;
-            ButtonScale_Maps[2] = 0.75f;
-            ButtonScale_Maps[3] = 0.75f;
+            ButtonScale_GameTypes[0] = 0.75f;
+            ButtonScale_GameTypes[1] = 0.75f;
+            ButtonScale_GameTypes[2] = 0.75f;
+            ButtonScale_GameTypes[3] = 0.75f;
 
             int X = 0;
             int Y = 0;
-            for (int Loop = 0; Loop < MaxMaps; Loop++)
+            for (int Loop = 0; Loop < MaxGameTypes; Loop++)
             {
-				Buttons_Maps[Loop] = new UIPictureWindow();
+				Buttons_GameTypes[Loop] = new UIPictureWindow();
 
 				switch (Loop)
 				{
@@ -138,11 +138,11 @@ namespace UILibrary
 					break;
 				}
 
-				Buttons_Maps[Loop].SetUp(X, Y, Content.Load<Texture2D>("GameOptions\\" + MyGameType.ToString()), Content.Load<Texture2D>("GameOptions\\" + MyGameType.ToString() + "Selected"));
-				Buttons_Maps[Loop].SetOriginToCenter();
-				Buttons_Maps[Loop].Scale = ButtonScale_Maps[Loop];
+				Buttons_GameTypes[Loop].SetUp(X, Y, Content.Load<Texture2D>("GameOptions\\" + MyGameType.ToString()), Content.Load<Texture2D>("GameOptions\\" + MyGameType.ToString() + "Selected"));
+				Buttons_GameTypes[Loop].SetOriginToCenter();
+				Buttons_GameTypes[Loop].Scale = ButtonScale_GameTypes[Loop];
 
-				MapsWindow.AddChild(Buttons_Maps[Loop]);
+				GameTypesWindow.AddChild(Buttons_GameTypes[Loop]);
 
 				// Advances to the next enum value, so button N shows game type N: FFA8, FFA16,
 				// Team8 and Team16, in reading order on a 2x2 grid.
@@ -153,23 +153,23 @@ namespace UILibrary
             switch (UISystem.TempWizardData.GameType)
             {
 			case 0:
-				SelectedMapNumber = 0;
+				SelectedGameType = 0;
 				break;
 
 			case 1:
-				SelectedMapNumber = 1;
+				SelectedGameType = 1;
 				break;
 
 			case 2:
-				SelectedMapNumber = 2;
+				SelectedGameType = 2;
 				break;
 
 			case 3:
-				SelectedMapNumber = 3;
+				SelectedGameType = 3;
 				break;
             }
 
-            MapsWindow.SetWindowAlpha(0);
+            GameTypesWindow.SetWindowAlpha(0);
             FadingIn = true;
 
 			Back = new UIPictureWindow();
@@ -187,16 +187,16 @@ namespace UILibrary
             Next.SetWindowAlpha(0);
 
             UpdateButtonPositions();
-            // UpdateLocation below writes GameType back from SelectedMapNumber. It therefore has
-            // to run after SelectedMapNumber has been restored from TempWizardData.
+            // UpdateLocation below writes GameType back from SelectedGameType. It therefore has
+            // to run after SelectedGameType has been restored from TempWizardData.
             Callback(GUID, UIMessages.WizardVenueSelectionStarted, 0, 0);
             UpdateLocation();
             IsStartingHost = false;
             Command = VenueSetupCommands.None;
 
             // Repeats the switch above without its range check. A GameType outside 0-3 would later
-            // index past the end of Buttons_Maps during the pulsing loop.
-            SelectedMapNumber = UISystem.TempWizardData.GameType;
+            // index past the end of Buttons_GameTypes during the pulsing loop.
+            SelectedGameType = UISystem.TempWizardData.GameType;
         }
 
         void UpdateButtonPositions()
@@ -208,12 +208,12 @@ namespace UILibrary
 		}
 
         /// <summary>
-        /// Keeps TempWizardData.GameType and SelectedMapNumber the same and tells the handler which
+        /// Keeps TempWizardData.GameType and SelectedGameType the same and tells the handler which
         /// of the four types is now chosen.
         /// </summary>
         public void UpdateLocation()
         {
-            switch (SelectedMapNumber)
+            switch (SelectedGameType)
             {
             case 0:
                 UISystem.TempWizardData.GameType = 0;
@@ -327,7 +327,7 @@ namespace UILibrary
 					{
 						if (SetupMode == VenueSetupMode.SinglePlayer)
 						{
-							UISystem.StepWizard(4);	// back to the map select
+							UISystem.StepWizard(4);	// finish the wizard
 						}
 					}
                     
@@ -343,7 +343,7 @@ namespace UILibrary
 				}
 			}
 
-			MapsWindow.SetWindowAlpha(FadeTimer);
+			GameTypesWindow.SetWindowAlpha(FadeTimer);
 			Next.SetWindowAlpha(FadeTimer);
 			Back.SetWindowAlpha(FadeTimer);
 
@@ -362,22 +362,22 @@ namespace UILibrary
             // at once. Up and down both swap rows on the 2x2 grid, 0<->2 and 1<->3.
             if ((UISystem.InputSystem.DPadDownPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) < -UISystem.ANALOG_DEADZONE))))
             {
-                switch (SelectedMapNumber)
+                switch (SelectedGameType)
                 {
                 case 0:
-                    SelectedMapNumber = 2;
+                    SelectedGameType = 2;
                     break;
 
                 case 1:
-                    SelectedMapNumber = 3;
+                    SelectedGameType = 3;
                     break;
 
 				case 2:
-					SelectedMapNumber = 0;
+					SelectedGameType = 0;
 					break;
 
 				case 3:
-					SelectedMapNumber = 1;
+					SelectedGameType = 1;
 					break;
                 }
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
@@ -386,22 +386,22 @@ namespace UILibrary
             }
             if ((UISystem.InputSystem.DPadUpPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickYPosition(Controller) > UISystem.ANALOG_DEADZONE))))
             {
-                switch (SelectedMapNumber)
+                switch (SelectedGameType)
                 {
                 case 0:
-                    SelectedMapNumber = 2;
+                    SelectedGameType = 2;
                     break;
 
                 case 1:
-                    SelectedMapNumber = 3;
+                    SelectedGameType = 3;
                     break;
 
 				case 2:
-					SelectedMapNumber = 0;
+					SelectedGameType = 0;
 					break;
 
 				case 3:
-					SelectedMapNumber = 1;
+					SelectedGameType = 1;
 					break;
 				}
                 UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
@@ -412,22 +412,22 @@ namespace UILibrary
             // within a row.
             if ((UISystem.InputSystem.DPadRightPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) > UISystem.ANALOG_DEADZONE))))
             {
-                switch (SelectedMapNumber)
+                switch (SelectedGameType)
                 {
                 case 0:
-                    SelectedMapNumber = 1;
+                    SelectedGameType = 1;
                     break;
 
                 case 1:
-                    SelectedMapNumber = 2;
+                    SelectedGameType = 2;
                     break;
 
 				case 2:
-					SelectedMapNumber = 3;
+					SelectedGameType = 3;
 					break;
 
 				case 3:
-					SelectedMapNumber = 0;
+					SelectedGameType = 0;
 					break;
 				}
 				UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
@@ -436,22 +436,22 @@ namespace UILibrary
             }
             if ((UISystem.InputSystem.DPadLeftPressed(Controller) || ((ThumbstickTimer == 0.0f) && (UISystem.InputSystem.GetLeftStickXPosition(Controller) < -UISystem.ANALOG_DEADZONE))))
             {
-                switch (SelectedMapNumber)
+                switch (SelectedGameType)
                 {
                 case 0:
-                    SelectedMapNumber = 3;
+                    SelectedGameType = 3;
                     break;
 
                 case 1:
-                    SelectedMapNumber = 0;
+                    SelectedGameType = 0;
                     break;
 
 				case 2:
-					SelectedMapNumber = 1;
+					SelectedGameType = 1;
 					break;
 
 				case 3:
-					SelectedMapNumber = 2;
+					SelectedGameType = 2;
 					break;
 				}
 				UISystem.SoundSystem.PlaySound((int)Sounds.Blip);
@@ -460,37 +460,37 @@ namespace UILibrary
             }
 
             // do the pulsing of the picture buttons
-            for (int Loop = 0; Loop < MaxMaps; Loop++)
+            for (int Loop = 0; Loop < MaxGameTypes; Loop++)
             {
-                if (Loop == SelectedMapNumber)
+                if (Loop == SelectedGameType)
                 {
                     // pulsing
-                    if (ButtonScale_Maps[Loop] < 1.0f)
+                    if (ButtonScale_GameTypes[Loop] < 1.0f)
                     {
-                        ButtonScale_Maps[Loop] += (TimePassed);
-                        if (ButtonScale_Maps[Loop] >= 1.0f)
+                        ButtonScale_GameTypes[Loop] += (TimePassed);
+                        if (ButtonScale_GameTypes[Loop] >= 1.0f)
                         {
-                            ButtonScale_Maps[Loop] = 1.0f;
-                            Buttons_Maps[Loop].ShowSecondImage = true;
+                            ButtonScale_GameTypes[Loop] = 1.0f;
+                            Buttons_GameTypes[Loop].ShowSecondImage = true;
                         }
                     }
                 }
                 else
                 {
                     // shrinking
-                    if (ButtonScale_Maps[Loop] > 0.75f)
+                    if (ButtonScale_GameTypes[Loop] > 0.75f)
                     {
-                        ButtonScale_Maps[Loop] -= (TimePassed);
-                        if (ButtonScale_Maps[Loop] <= 0.75f)
+                        ButtonScale_GameTypes[Loop] -= (TimePassed);
+                        if (ButtonScale_GameTypes[Loop] <= 0.75f)
                         {
-                            ButtonScale_Maps[Loop] = 0.75f;
-                            Buttons_Maps[Loop].ShowSecondImage = false;
+                            ButtonScale_GameTypes[Loop] = 0.75f;
+                            Buttons_GameTypes[Loop].ShowSecondImage = false;
                         }
                     }
                 }
-                Buttons_Maps[Loop].Scale = ButtonScale_Maps[Loop];
-                Buttons_Maps[Loop].ScaleX = ButtonScale_Maps[Loop];
-                Buttons_Maps[Loop].ScaleY = ButtonScale_Maps[Loop];
+                Buttons_GameTypes[Loop].Scale = ButtonScale_GameTypes[Loop];
+                Buttons_GameTypes[Loop].ScaleX = ButtonScale_GameTypes[Loop];
+                Buttons_GameTypes[Loop].ScaleY = ButtonScale_GameTypes[Loop];
             }
 
             if (UISystem.InputSystem.BackPressed(Controller) || UISystem.InputSystem.BPressed(Controller))
@@ -518,14 +518,14 @@ namespace UILibrary
                 if (SetupMode == VenueSetupMode.HostPublicGame)
                 {
                     // Data1 carries the game type number 0-3.
-                    Callback(GUID, UIMessages.StartHostPublic, SelectedMapNumber, 0);
+                    Callback(GUID, UIMessages.StartHostPublic, SelectedGameType, 0);
                     IsStartingHost = true;
                     Command = VenueSetupCommands.None;
                     return true;
                 }
                 else if (SetupMode == VenueSetupMode.HostPrivateGame)
                 {
-                    Callback(GUID, UIMessages.StartHostPrivate, SelectedMapNumber, 0);
+                    Callback(GUID, UIMessages.StartHostPrivate, SelectedGameType, 0);
                     IsStartingHost = true;
                     Command = VenueSetupCommands.None;
                     return true;
@@ -558,7 +558,7 @@ namespace UILibrary
             {
 				BackgroundPicture.Draw(UISystem.DrawBatch);
 				
-				MapsWindow.Draw(UISystem.DrawBatch);
+				GameTypesWindow.Draw(UISystem.DrawBatch);
 				Next.Draw(UISystem.DrawBatch);
 				Back.Draw(UISystem.DrawBatch);
             }
