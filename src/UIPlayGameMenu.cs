@@ -49,7 +49,7 @@ namespace UILibrary
         private States State = States.None;
 
         private UIGridFrameWindow Background = null;
-        private UIPictureWindow Title = null;
+        private UIPictureWindow TitleBackground = null;
         private UIPictureWindow YButton = null;
         private int SelectedButton = 0;
         private int OnButton = 0;
@@ -83,8 +83,8 @@ namespace UILibrary
             Content = new ContentManager(cm.ServiceProvider);
             Content.RootDirectory = "Content\\UILibrary";
 
-            Title = new UIPictureWindow();
-            Title.SetUp(0, 0, Content.Load<Texture2D>("TitleScreen\\Background"));
+            TitleBackground = new UIPictureWindow();
+            TitleBackground.SetUp(0, 0, Content.Load<Texture2D>("TitleScreen\\Background"));
 
             // The loop runs from 1 to 7 because the asset names are Ghost1 to Ghost7. The arrays
             // are indexed with i - 1, which gives slots 0 to 6.
@@ -108,7 +108,7 @@ namespace UILibrary
             // Title
             TitleText = new UIPictureWindow();
             TitleText.SetUp(267, 3, Content.Load<Texture2D>("TitleScreen\\Title"));
-            Title.AddChild(TitleText);
+            TitleBackground.AddChild(TitleText);
             Background = new UIGridFrameWindow();
             Background.CreateNoTitle(0, 0, 1280, 720, "");
             Background.SetVisible(true);
@@ -807,7 +807,7 @@ namespace UILibrary
                 // never left open.
                 try
                 {
-                    this.Title.Draw(UISystem.DrawBatch);
+                    this.TitleBackground.Draw(UISystem.DrawBatch);
 
                     for (int i = 0; i < 7; ++i)
                     {
