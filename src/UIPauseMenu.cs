@@ -95,7 +95,7 @@ namespace UILibrary
 
                 // Moves to the next enum value, so button i always uses the texture named after
                 // option i.
-                CurrentOption = (Options)((int)CurrentOption + 1);
+                CurrentOption += 1;
             }
 
             //If trial mode, switch gamers icon to buy me

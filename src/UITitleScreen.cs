@@ -85,7 +85,7 @@ namespace UILibrary
                 Buttons[i] = new UIPictureWindow();
                 Buttons[i].SetUp(X, Y, Content.Load<Texture2D>("TitleScreen\\" + Option.ToString()), Content.Load<Texture2D>("TitleScreen\\" + Option.ToString() + "Selected"));
                 Background.AddChild(Buttons[i]);
-                Option = (Options)(Option + 1);
+                Option += 1;
             }
 
             Buttons[0].ShowSecondImage = true;

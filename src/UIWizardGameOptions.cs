@@ -146,7 +146,7 @@ namespace UILibrary
 
 				// Advances to the next enum value, so button N shows game type N: FFA8, FFA16,
 				// Team8 and Team16, in reading order on a 2x2 grid.
-				MyGameType = (Options_GameType)(((int)MyGameType) + 1);
+				MyGameType += 1;
             }
 
             // select the game type stored in the TempWizardData
